@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class CFX2_AutoRotate : MonoBehaviour {
+
+	public Vector3 speed = new Vector3(0,40,0);
+
+	// Update is called once per frame
+	void Update () {
+		// Degrees per second about local axes; the default turns 40 per second about Y.
+		transform.Rotate (speed * Time.deltaTime);
+	}
+}

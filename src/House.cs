@@ -1,0 +1,10 @@
+using UnityEngine;
+
+
+
+/// <summary>
+/// Static scenery piece with no behaviour beyond the base class.
+/// </summary>
+public class House : InGameObject {
+
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+
+
+
+/// <summary>
+/// Static scenery piece; its Unity callbacks are empty and do nothing.
+/// </summary>
+public class Shell3 : InGameObject {
+
+	void Start()
+	{
+
+	}
+
+	void Update()
+	{
+
+	}
+}

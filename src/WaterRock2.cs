@@ -1,0 +1,9 @@
+using UnityEngine;
+
+
+/// <summary>
+/// Static scenery piece with no behaviour beyond the base class.
+/// </summary>
+public class WaterRock2 : InGameObject {
+
+}
