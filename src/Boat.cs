@@ -182,7 +182,7 @@ public class Boat : InteractuableObject
             Vector2 newStepDirection = _inputManager.InfoPad.normalized;
             newStepDirection.y *= aspectRatio;
 
-            if (_currentDirection == (int)InputManager.DireccionesPad.NULL)
+            if (_currentDirection == (int)InputManager.DireccionesPad.REPOSO)
             {
                 newStepDirection = (Vector3)_directions[0];
             }
@@ -224,9 +224,9 @@ public class Boat : InteractuableObject
             if (DetectObstacle())
             {
                 //si choca, ir a la diagonal a la que va ese obstáculo (que no colisione otra vez)
-                if (_currentDirection == (int)InputManager.DireccionesPad.RT)
+                if (_currentDirection == (int)InputManager.DireccionesPad.NO)
                 {
-                    _stepDirection = _directions[(int)InputManager.DireccionesPad.NULL];
+                    _stepDirection = _directions[(int)InputManager.DireccionesPad.REPOSO];
                 }
                 else
                 {
@@ -234,9 +234,9 @@ public class Boat : InteractuableObject
                 }
                 if (DetectObstacle())
                 {
-                    if (_currentDirection <= (int)InputManager.DireccionesPad.UP)
+                    if (_currentDirection <= (int)InputManager.DireccionesPad.N)
                     {
-                        _stepDirection = _directions[(int)InputManager.DireccionesPad.VT];
+                        _stepDirection = _directions[(int)InputManager.DireccionesPad.NO];
                     }
                     else
                     {
@@ -245,7 +245,7 @@ public class Boat : InteractuableObject
                     if (DetectObstacle())
                     {
                         //si todavía choca, dejar de avanzar
-                        _stepDirection = _directions[(int)InputManager.DireccionesPad.NULL];
+                        _stepDirection = _directions[(int)InputManager.DireccionesPad.REPOSO];
                     }
                 }
             }
@@ -266,7 +266,7 @@ public class Boat : InteractuableObject
             
 
             //Animaciones
-            if (_currentDirection != (int)InputManager.DireccionesPad.NULL)
+            if (_currentDirection != (int)InputManager.DireccionesPad.REPOSO)
             {
                 // Quantizes to quarter steps for the animator: 2.37 gives Round(9.48) = 9, so
                 // 2.25.
@@ -314,7 +314,7 @@ public class Boat : InteractuableObject
                 _animDirection += 8;
             }
 
-            if (_currentDirection != (int)InputManager.DireccionesPad.NULL)
+            if (_currentDirection != (int)InputManager.DireccionesPad.REPOSO)
             {
                 _animator.SetFloat("Direccion", (Mathf.Round(_animDirection * 4) / 4));
                 //Definir orientación de personaje
@@ -324,13 +324,13 @@ public class Boat : InteractuableObject
                 }
                 // The player is turned with the boat only while in free state, leaving cinematic
                 // poses alone.
-                if (LevelManager.Instance.playerState == LevelManager.PlayerState.LIBRE)
+                if (LevelManager.Instance.playerState == LevelManager.PlayerState.ON_SEA)
                 {
                     _playerMovementScript.MakePlayerFaceDirection((InputManager.DireccionesPad)_animator.GetFloat("Direccion"));
                 }
             }
 
-            if (_currentDirection != (int)InputManager.DireccionesPad.NULL)
+            if (_currentDirection != (int)InputManager.DireccionesPad.REPOSO)
             {
                 movingBoatWaterParticles();
             }
@@ -780,7 +780,7 @@ public class Boat : InteractuableObject
     public bool isBoatMoving()
     {
         //Barco en movimiento
-        if (_currentDirection != (int)InputManager.DireccionesPad.NULL)
+        if (_currentDirection != (int)InputManager.DireccionesPad.REPOSO)
         {
             return true;
         }

@@ -38,7 +38,7 @@ public class Cannon : InGameObject {
 		if (!_spawnPoint) {
 			Debug.Log("There is no GameObject called Pivote/SpawnPoint in the cannon");
 		}
-		if (facing == InputManager.DireccionesPad.C) {
+		if (facing == InputManager.DireccionesPad.REPOSO) {
 			Debug.Log("Cannon " + gameObject.name + " does not have an assigned facing");
 		}
 		if (!projectile) {

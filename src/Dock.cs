@@ -40,13 +40,13 @@ public class Dock : InteractuableObject {
 				pressablePart.SetActive(true);
 				HighlightWhenPressable();
 			} else {
-				if (bubbleImageType != HelpBubbleManager.INDICACIONES.NONE) HelpBubbleManager.Instance.fadeInBubble(bubbleImageType);
+				if (bubbleImageType != BubbleImageType.None) HelpBubbleManager.Instance.fadeInBubble(bubbleImageType);
 			}
 		}
 	}
 
 	public override void OnPlayerExit() {
-		if (bubbleImageType != HelpBubbleManager.INDICACIONES.NONE) HelpBubbleManager.Instance.fadeOutBubble();
+		if (bubbleImageType != BubbleImageType.None) HelpBubbleManager.Instance.fadeOutBubble();
 		IsActive = false;
 		pressablePart.SetActive(false);
 		Boat.Instance.stopBoatPressable();

@@ -58,7 +58,7 @@ public class FogManager : MonoBehaviour {
 	void Update () {
 
         // While the player is not free all fog particles stop, and no following is done.
-        if (LevelManager.Instance.playerState != PlayerState.FREE)
+        if (LevelManager.Instance.playerState != LevelManager.PlayerState.ON_LAND && LevelManager.Instance.playerState != LevelManager.PlayerState.ON_SEA)
         {
             if (leftFogFX.isPlaying)
             {

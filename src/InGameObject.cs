@@ -114,7 +114,7 @@ public abstract class InGameObject : MonoBehaviour {
     {
         IsActive = true;
 
-        if (bubbleImageType != BubbleImageType.NONE)
+        if (bubbleImageType != BubbleImageType.None)
         {
             HelpBubbleManager.Instance.fadeInBubble(bubbleImageType);
         }
@@ -128,7 +128,7 @@ public abstract class InGameObject : MonoBehaviour {
     {
 
 
-        if (bubbleImageType != BubbleImageType.NONE)
+        if (bubbleImageType != BubbleImageType.None)
         {
             HelpBubbleManager.Instance.fadeOutBubble();
         }

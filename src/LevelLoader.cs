@@ -1584,7 +1584,7 @@ public class LevelLoader : MonoBehaviour
                 );
             }
             //A futuro si se añaden más tipos de cañon lo indicamos aquí
-            if (cannon.projectile == ObjectsTypeXML.ProjectileEnum.CANNONBALL)
+            if (cannon.projectile == Projectile.ProjectileType.CANNON_BALL)
             {
                 if (_cannonBallPrefab == null)
                 {

@@ -18,7 +18,7 @@ public class Manivela : InteractuableObject
     {
         if (objectToActivate != null)
         {
-            if (quickTimeEvent == QuickTimeEvent.None)
+            if (quickTimeEvent == QuickTimeEventManager.QuickTimeEvents.None)
             {
                 OnActive();
             }

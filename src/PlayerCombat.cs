@@ -26,7 +26,7 @@ public class PlayerCombat : MonoBehaviour
         // of immunity.
         if (LevelManager.Instance.playerState != LevelManager.PlayerState.TAKING_DAMAGE &&
             LevelManager.Instance.playerState != LevelManager.PlayerState.DYING &&
-            LevelManager.Instance.playerState != LevelManager.PlayerState.CUTSCENE)
+            LevelManager.Instance.playerState != LevelManager.PlayerState.CINEMATIC)
         {
             // Health can go below zero; any value of zero or less counts as death.
             _currentHealth = _currentHealth - amount;

@@ -14,7 +14,7 @@ public class Stones : InteractuableObject
     {
         if (objectToActivate != null)
         {
-            if (quickTimeEvent == QuickTimeEvent.None)
+            if (quickTimeEvent == QuickTimeEventManager.QuickTimeEvents.None)
             {
                 OnActive();
             }

@@ -10,7 +10,7 @@ public class Switch : InteractuableObject
     {
         if (objectToActivate != null)
         {
-            if (quickTimeEvent == QuickTimeEvent.None)
+            if (quickTimeEvent == QuickTimeEventManager.QuickTimeEvents.None)
             {
                 OnActive();
             }

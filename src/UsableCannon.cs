@@ -21,7 +21,7 @@ public class UsableCannon : InteractuableObject
     {
         if (objectToActivate != null)
         {
-            if (quickTimeEvent == QuickTimeEvent.None)
+            if (quickTimeEvent == QuickTimeEventManager.QuickTimeEvents.None)
             {
                 OnActive();
             }
