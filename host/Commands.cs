@@ -60,7 +60,9 @@ public static partial class Commands
 
     static void Show(string name)
     {
-        GameObject go = Engine.AllObjects().FirstOrDefault(o => o && o.name == name && o.transform.root.gameObject.activeSelf);
+        string[] path = name.Split(new[] { '/' }, 2);
+        GameObject go = Engine.AllObjects().FirstOrDefault(o => o && o.name == path[0]);
+        if (go != null && path.Length > 1) go = go.transform.Find(path[1])?.gameObject;
         if (go == null) { Console.WriteLine("No object " + name); return; }
         Vector3 p = go.transform.position;
         string s = name + ": " + (go.activeInHierarchy ? "active" : "inactive") + " at (" + p.x.ToString("0.##") + ", " + p.y.ToString("0.##") + ")";
@@ -69,9 +71,15 @@ public static partial class Commands
         Animator anim = go.GetComponent<Animator>();
         if (anim != null) s += " animator " + anim.state;
         SpriteRenderer sr = go.GetComponent<SpriteRenderer>();
-        if (sr != null) s += " sprite " + (sr.sprite ? sr.sprite.name : "none") + (sr.enabled ? "" : " (hidden)");
+        if (sr != null) s += " sprite " + (sr.sprite ? sr.sprite.name : "none") + (sr.enabled ? "" : " (hidden)") + " color " + Rgba(sr.color);
+        Image image = go.GetComponent<Image>();
+        if (image != null) s += " image color " + Rgba(image.color);
+        AudioSource audio = go.GetComponent<AudioSource>();
+        if (audio != null) s += audio.isPlaying ? " playing" : " silent";
         Console.WriteLine(s);
     }
+
+    static string Rgba(Color c) { return c.r.ToString("0.##") + "," + c.g.ToString("0.##") + "," + c.b.ToString("0.##") + "," + c.a.ToString("0.##"); }
 
     static string Text(GameObject go)
     {

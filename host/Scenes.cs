@@ -5,5 +5,12 @@ public static partial class Scenes
 {
     public static void Register()
     {
+        GameAssets.Make();
+        RegisterStart();
+        RegisterLevel();
+        RegisterMath();
     }
+
+    static partial void RegisterLevel();
+    static partial void RegisterMath();
 }

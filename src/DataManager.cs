@@ -194,7 +194,7 @@ public class DataManager
                         defaultLang = "pt";
                         break;
                     case SystemLanguage.Swedish:
-                        defaultLang = "sw";
+                        defaultLang = "sv";
                         break;
                     case SystemLanguage.Russian:
                         defaultLang = "ru";

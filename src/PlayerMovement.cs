@@ -898,11 +898,13 @@ public class PlayerMovement : MonoBehaviour
     public void addMovingPlatform(MovingPlatform platformToAdd)
     {
         if (!movingPlatformsList.Contains(platformToAdd)) movingPlatformsList.Add(platformToAdd);
+        onMovingPlatform = true;
     }
 
     public void removeMovingPlatform(MovingPlatform platformToRemove)
     {
         if (movingPlatformsList.Contains(platformToRemove)) movingPlatformsList.Remove(platformToRemove);
+        onMovingPlatform = movingPlatformsList.Count > 0;
     }
 
     /// <summary>

@@ -79,7 +79,8 @@ namespace UnityEngine
             }
         }
 
-        public static IEnumerable<GameObject> AllObjects() { return s_Objects.ToArray(); }
+        /// <summary>Every object in the scenes, active or not (prefabs left out).</summary>
+        public static IEnumerable<GameObject> AllObjects() { return s_Objects.FindAll(o => !o.IsAsset); }
 
         // ---- registry ----
         internal static void Register(GameObject go) { s_Objects.Add(go); }
@@ -361,9 +362,8 @@ namespace UnityEngine
                 if (!go.m_Destroyed && go.transform.parent == null && !go.persistent && !go.isAsset) DestroyNow(go);
             ActiveScene = name;
             Time.timeSinceLevelLoad = 0;
-            if (!s_Scenes.TryGetValue(name, out Action build)) { Console.WriteLine("Scene not found: " + name); return; }
             Console.WriteLine("Scene loaded: " + name);
-            Build(build);
+            if (s_Scenes.TryGetValue(name, out Action build)) Build(build);
             SceneLoaded?.Invoke(name);
         }
 
