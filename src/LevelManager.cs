@@ -235,7 +235,83 @@ public class LevelManager : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// On land at the boat's dock the player boards; at sea beside a dock the player goes ashore.
+    /// Called again while airborne or already moving, it does nothing.
+    /// </summary>
     public void EmbarkButtonPressed()
     {
+        Boat boat = Boat.Instance;
+        if (boat == null)
+        {
+            return;
+        }
+        if (playerState == PlayerState.ON_LAND && boat.dockReference != null && boat.dockReference.isBoatOnThisDock)
+        {
+            StartCoroutine(Embark(boat));
+        }
+        else if (playerState == PlayerState.ON_SEA)
+        {
+            foreach (InGameObject objectEntered in boat.ObjectsEntered)
+            {
+                if (objectEntered is Dock)
+                {
+                    StartCoroutine(Disembark(boat, (Dock)objectEntered));
+                    break;
+                }
+            }
+        }
+    }
+
+    IEnumerator Embark(Boat boat)
+    {
+        playerState = PlayerState.EMBARKING;
+        PlayerMovement player = PlayerMovement.Instance;
+        player.exitAllCurrentObjectsZone();
+        yield return StartCoroutine(JumpPlayerTo(player, boat.playerPosOnBoat.position, player.embarkingSpeed));
+        player.transform.parent = boat.playerPosOnBoat;
+        player.transform.localPosition = Vector3.zero;
+        CameraFollow.Instance.changeTarget(boat.cameraPointOnBoat);
+        CameraFollow.Instance.GetComponent<ZoomCameraEffect>().zoomOutCamera();
+        boat.dockReference.isBoatOnThisDock = false;
+        boat.boatState = BoatState.CONDUCIENDO;
+        boat.separateBoatFromDock();
+        playerState = PlayerState.ON_SEA;
+    }
+
+    IEnumerator Disembark(Boat boat, Dock dock)
+    {
+        playerState = PlayerState.DISEMBARKING;
+        PlayerMovement player = PlayerMovement.Instance;
+        player.transform.parent = null;
+        player.resetPlayerScale();
+        Vector3 landing = dock.dockTile.transform.position;
+        landing.y += Geometry.TileThickness / 2;
+        yield return StartCoroutine(JumpPlayerTo(player, landing, player.disembarkingSpeed));
+        dock.isBoatOnThisDock = true;
+        boat.dockReference = dock;
+        boat.MakeBoatFaceOppositeDirection(boat.getBoatAnimDirection());
+        boat.boatState = BoatState.PILOTO_AUTO;
+        CameraFollow.Instance.changeTarget(player.gameObject);
+        CameraFollow.Instance.GetComponent<ZoomCameraEffect>().zoomInCamera();
+        player.Respawn(landing, dock.dockTile.floor);
+    }
+
+    IEnumerator JumpPlayerTo(PlayerMovement player, Vector3 target, float speed)
+    {
+        player.MakePlayerStartJumpAnim();
+        float halfWay = Vector3.Distance(player.transform.position, target) / 2;
+        bool falling = false;
+        while (Vector3.Distance(player.transform.position, target) > 0.01f)
+        {
+            player.transform.position = Vector3.MoveTowards(player.transform.position, target, speed * Time.deltaTime);
+            if (!falling && Vector3.Distance(player.transform.position, target) < halfWay)
+            {
+                falling = true;
+                player.MakePlayerStartFallingAnim();
+            }
+            yield return null;
+        }
+        player.MakePlayerStartLandAnim();
     }
 }
