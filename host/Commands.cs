@@ -58,12 +58,20 @@ public static partial class Commands
         Frames(1);
     }
 
+    /// <summary>
+    /// Every object of that name (the pooled tiles share one), or its child at the path.
+    /// </summary>
     static void Show(string name)
     {
         string[] path = name.Split(new[] { '/' }, 2);
-        GameObject go = Engine.AllObjects().FirstOrDefault(o => o && o.name == path[0]);
-        if (go != null && path.Length > 1) go = go.transform.Find(path[1])?.gameObject;
-        if (go == null) { Console.WriteLine("No object " + name); return; }
+        GameObject[] found = Engine.AllObjects().Where(o => o && o.name == path[0])
+            .Select(o => path.Length > 1 ? o.transform.Find(path[1])?.gameObject : o).Where(o => o != null).ToArray();
+        if (found.Length == 0) Console.WriteLine("No object " + name);
+        foreach (GameObject go in found) Show(name, go);
+    }
+
+    static void Show(string name, GameObject go)
+    {
         Vector3 p = go.transform.position;
         string s = name + ": " + (go.activeInHierarchy ? "active" : "inactive") + " at (" + p.x.ToString("0.##") + ", " + p.y.ToString("0.##") + ")";
         string text = Text(go);
