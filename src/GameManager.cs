@@ -85,6 +85,7 @@ public class GameManager : MonoBehaviour
     {
         _mathGameFromMenu = mathGame._mathSettings;
         currentPuzzleContainerName = mathGame.name;
+        spyglassesGatheredFromFinishedPuzzle = 0;
 
         CurtainsManager.Instance.ActivateCurtainsAndDo(loadMathPuzzle);
     }
