@@ -4,14 +4,14 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Start-up, the island map, the album, languages and saved progress (M1 to M4, M6 to M11), each
+/// Start-up, the island map, the album, languages and saved progress (M1 to M4, M7 to M11), each
 /// played through the host from its start.
 /// </summary>
 public class MenuTests
 {
     const string Boot = "wait 6\n";
 
-    static string Prefs(Action setup)
+    internal static string Prefs(Action setup)
     {
         string file = Path.GetTempFileName();
         File.Delete(file);
@@ -75,13 +75,6 @@ public class MenuTests
         string output = HostRun.Play(Boot + "click LevelContainer1\nwait 4\nprefs\n");
         Assert.Contains("Scene loaded: LevelScene", output);
         Assert.Contains("LastLevelPlayed = LevelContainer1", output);
-    }
-
-    [Fact]
-    public void AMathsZoneLoadsThePuzzle()
-    {
-        string output = HostRun.Play(Boot + "click MathZoneAddition\nwait 3\n");
-        Assert.Contains("Scene loaded: MathPuzzle", output);
     }
 
     [Fact]
