@@ -43,8 +43,10 @@ namespace UnityEngine
         public static int touchCount { get { return touches.Length; } }
         public static Touch GetTouch(int index) { return touches[index]; }
 
-        public static bool GetMouseButton(int button) { return button == 0 && s_Held; }
-        public static bool GetMouseButtonDown(int button) { return button == 0 && s_Held && !s_PrevHeld; }
+        // The pointer is a finger when touches are supported: it is also a mouse only while simulated.
+        static bool Mouse { get { return !touchSupported || simulateMouseWithTouches; } }
+        public static bool GetMouseButton(int button) { return button == 0 && s_Held && Mouse; }
+        public static bool GetMouseButtonDown(int button) { return button == 0 && s_Held && !s_PrevHeld && Mouse; }
         public static bool GetKeyDown(KeyCode key) { return s_Keys.Contains(key); }
         public static bool GetButtonDown(string buttonName) { return s_Buttons.Contains(buttonName); }
         public static float GetAxis(string axisName) { return s_Axes.TryGetValue(axisName, out float v) ? v : 0f; }
