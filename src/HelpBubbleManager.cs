@@ -46,8 +46,6 @@ public class HelpBubbleManager : MonoBehaviour
             StopAllCoroutines();
             StartCoroutine(FadeInBanner());
         }
-
-        StartCoroutine(FadeInBanner());
     }
 
     public void fadeOutBubble()
