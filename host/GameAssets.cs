@@ -2,14 +2,15 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The ScriptableObject assets a designer made in the Unity editor: islands, gems, collectibles and
-/// the maths zones.
+/// The ScriptableObject assets a designer made in the Unity editor: islands, gems, collectibles,
+/// the maths zones and the help bubble's images.
 /// </summary>
 public static class GameAssets
 {
     public static readonly List<LevelSO> Levels = new List<LevelSO>();
     public static readonly List<MathSettingsSO> MathZones = new List<MathSettingsSO>();
     public static ListOfAllLevelSO AllLevels;
+    public static BubbleImagesSO BubbleImages;
 
     static T Asset<T>(string name) where T : ScriptableObject, new()
     {
@@ -35,7 +36,7 @@ public static class GameAssets
     public static void Make()
     {
         Level("Level1", "Turtle Island", "LandMap", 0, LevelSO.Sea.Sea1, "GemTurtle", "CollectibleShell");
-        Level("Level2", "Parrot Island", "SeaMap", 3, LevelSO.Sea.Sea1, "GemParrot", "CollectibleFeather");
+        Level("Level2", "Parrot Island", "LandMap", 3, LevelSO.Sea.Sea1, "GemParrot", "CollectibleFeather");
         Level("Level3", "Volcano Island", "LandMap", 5, LevelSO.Sea.Sea2, "GemVolcano", "CollectibleCompass");
         Level("Level4", "Pearl Island", "LandMap", 8, LevelSO.Sea.Sea2, "GemPearl", "CollectiblePearl");
         AllLevels = Asset<ListOfAllLevelSO>("PlayerPrefSavedItems");
@@ -48,6 +49,12 @@ public static class GameAssets
             settings.nameForAnalytics = zones[i];
             settings.operation = (MathOperation.OperationType)i;
             MathZones.Add(settings);
+        }
+
+        BubbleImages = Asset<BubbleImagesSO>("BubbleImages");
+        foreach (BubbleImageType type in System.Enum.GetValues(typeof(BubbleImageType)))
+        {
+            if (type != BubbleImageType.None) BubbleImages.bubbleImages.Add(new BubbleImagesSO.BubbleImage { type = type, sprite = Build.Blank("Bubble" + type) });
         }
     }
 }

@@ -24,6 +24,7 @@ public static class Program
                 case "--prefs": s_prefsFile = args[++i]; break;
                 case "--lang": Application.systemLanguage = Language(args[++i]); break;
                 case "--seed": UnityEngine.Random.InitState(int.Parse(args[++i])); break;
+                case "--tutorial": Scenes.Tutorial = true; break;
                 default: script = args[i]; break;
             }
         }
