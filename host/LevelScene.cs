@@ -18,6 +18,10 @@ public static partial class Scenes
         Engine.RegisterScene("LevelScene", BuildLevel);
         TilePrefabs();
         ObjectPrefabs();
+        RegisterLevelObjects();
+        RegisterSea();
+        RegisterSage();
+        RegisterQuickTimeEvents();
 
         Animator.AddClip("Player/CaerAgua", (1f, "DamageFromWaterAnimHasEnded"));
         Animator.AddClip("Player/Dano", (0.5f, "DamageAnimnHasEnded"));
@@ -100,7 +104,22 @@ public static partial class Scenes
         GameObject skip = Build.Obj("SkipHelp", helpGO.transform, 7, 4);
         skip.AddComponent<SkipHelpButton>();
         Build.Box(skip, Build.ButtonsLayer, 1.5f, 1.5f);
+
+        BuildLevelObjects(cam, hud);
+        BuildSea(cam, hud);
+        BuildSage(cam, hud);
+        BuildQuickTimeEvents(cam, hud);
     }
+
+    // What the later parts of a level add: their prefabs and clips, and their scene objects.
+    static partial void RegisterLevelObjects();
+    static partial void RegisterSea();
+    static partial void RegisterSage();
+    static partial void RegisterQuickTimeEvents();
+    static partial void BuildLevelObjects(Camera cam, HUDManager hud);
+    static partial void BuildSea(Camera cam, HUDManager hud);
+    static partial void BuildSage(Camera cam, HUDManager hud);
+    static partial void BuildQuickTimeEvents(Camera cam, HUDManager hud);
 
     static SpriteRenderer Sprite(GameObject go, string sprite)
     {
