@@ -43,7 +43,7 @@ public class CarnivorousPlant : InteractuableObject {
 		MusicManager.PlayEffect("plant");
 		// The pain sound is delayed 0.4 s to match the hit frame of the bite animation.
 		Invoke("PlayHitPlayer", 0.4f);
-		PlayerMovement.Instance.GetComponent<PlayerCombat>().PlayerTakesDamage(amountOfDamage, false);
+		PlayerMovement.Instance.GetComponent<PlayerCombat>().PlayerTakesDamageOnBoat(amountOfDamage);
 	}
 
 	private int detectPlayerDirection() {
