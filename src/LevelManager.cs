@@ -292,6 +292,12 @@ public class LevelManager : MonoBehaviour
         boat.dockReference = dock;
         boat.MakeBoatFaceOppositeDirection(boat.getBoatAnimDirection());
         boat.boatState = BoatState.PILOTO_AUTO;
+        // The boat leaves what it was in (the dock too), so the player can enter it on foot.
+        foreach (InGameObject objectEntered in boat.ObjectsEntered)
+        {
+            objectEntered.OnPlayerExit();
+        }
+        boat.ObjectsEntered.Clear();
         CameraFollow.Instance.changeTarget(player.gameObject);
         CameraFollow.Instance.GetComponent<ZoomCameraEffect>().zoomInCamera();
         player.Respawn(landing, dock.dockTile.floor);
