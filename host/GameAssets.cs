@@ -36,7 +36,7 @@ public static class GameAssets
     public static void Make()
     {
         Level("Level1", "Turtle Island", "LandMap", 0, LevelSO.Sea.Sea1, "GemTurtle", "CollectibleShell");
-        Level("Level2", "Parrot Island", "LandMap", 3, LevelSO.Sea.Sea1, "GemParrot", "CollectibleFeather");
+        Level("Level2", "Parrot Island", "SeaMap", 3, LevelSO.Sea.Sea1, "GemParrot", "CollectibleFeather");
         Level("Level3", "Volcano Island", "LandMap", 5, LevelSO.Sea.Sea2, "GemVolcano", "CollectibleCompass");
         Level("Level4", "Pearl Island", "LandMap", 8, LevelSO.Sea.Sea2, "GemPearl", "CollectiblePearl");
         AllLevels = Asset<ListOfAllLevelSO>("PlayerPrefSavedItems");
