@@ -206,11 +206,18 @@ namespace UnityEngine
                 more = false;
             }
             if (co.done) return;
-            if (!more) { co.done = true; s_Coroutines.Remove(co); return; }
+            if (!more) { co.done = true; s_Coroutines.Remove(co); ResumeWaiting(co); return; }
             object y = co.routine.Current;
             if (y is IEnumerator nested) y = StartCoroutine(co.owner, nested);
             if (y is WaitForSeconds w) co.resumeAt = Time.time + w.seconds;
             co.waitingFor = y;
+        }
+
+        /// <summary>A coroutine that yielded another goes on in the frame that one ends, as in Unity.</summary>
+        static void ResumeWaiting(Coroutine done)
+        {
+            foreach (Coroutine co in s_Coroutines.ToArray())
+                if (co.waitingFor == done && !co.done && !co.owner.m_Destroyed && co.owner.gameObject.activeInHierarchy) Advance(co);
         }
 
         static void RunCoroutines(Func<object, bool> phase)
