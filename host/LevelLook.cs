@@ -15,7 +15,7 @@ public static partial class Commands
         if (!LevelManager.Instance || !player) return;
         Vector3 p = player.transform.position;
         Console.WriteLine("Player: " + LevelManager.Instance.playerState + " at (" + p.x.ToString("0.##") + ", " + p.y.ToString("0.##") + ") floor " + player.floor
-            + " health " + Private(player.GetComponent<PlayerCombat>(), "_currentHealth") + " coins " + Private(LevelManager.Instance, "coins"));
+            + " health " + Private(player.GetComponent<PlayerCombat>(), "_currentHealth") + " coins " + Private(LevelManager.Instance, "coins") + ((bool)Private(LevelManager.Instance, "collectibleWasFound") ? " collectible found" : ""));
         string[] near = player.ObjectsEntered.Select(o => o.name).Concat(player.FountainTilesEntered.Select(t => t.name)).ToArray();
         if (near.Length > 0) Console.WriteLine("  near: " + string.Join(", ", near));
     }
