@@ -4,7 +4,7 @@ using System.Reflection;
 using UnityEngine;
 
 /// <summary>
-/// `look` in a level: the player's state, position, floor, health and coins (private fields read as
+/// `look` in a level: the player's state, position, floor, health, coins and a found collectible (private fields read as
 /// the engine's inspector would), and the objects and fountains the player is in.
 /// </summary>
 public static partial class Commands
