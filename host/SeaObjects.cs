@@ -104,7 +104,7 @@ public static partial class Scenes
         Snap(embark, BorderSnap.Side.right, BorderSnap.Height.bottom, 2f, 4f);
 
         // The first pool keeps its object across scenes (ObjectPool.Awake): the level's pools share it.
-        ObjectPool pool = Build.Obj("ObjectPools").AddComponent<ObjectPool>();
+        ObjectPool pool = s_pools.AddComponent<ObjectPool>();
         pool._poolName = "bombardmentDanger";
         pool._prefab = s_bombardmentMarker;
         pool._objectCount = 6;

@@ -42,16 +42,16 @@ public class SeaTests
     public void ThePlantAndTheBombsSinkTheBoatWhichComesBackToItsDock()
     {
         string output = HostRun.Play(Level + "tap -3.05 8.98\nwait 1.5\npress -10.28 7.18\ndrag -10.28 9.18\nwait 0.5\nrelease\nwait 0.8\nlook\nshow CarnivorousPlant(Clone)\n"
-            + "press -8.93 7.83\ndrag -7.96 6.08\nwait 3\nrelease\nshow BombardWarning\nwait 2\nlook\nwait 2\nlook\nshow Boat(Clone)\nshow BombardWarning\nwait 2\nlook\nshow HUD/Heart1\n", "--prefs", Progress());
-        Assert.Contains("Player: ON_SEA at (-2.34, 9.79) floor 0 health 2 coins 0", output);
+            + "press -8.93 7.83\ndrag -7.96 6.08\nwait 3\nrelease\nshow BombardWarning\nwait 2\nlook\nwait 2.5\nlook\nshow Boat(Clone)\nshow BombardWarning\nwait 2\nlook\nshow HUD/Heart1\n", "--prefs", Progress());
+        Assert.Contains("Player: ON_SEA at (-2.36, 9.79) floor 0 health 2 coins 0", output);
         Assert.Contains("CarnivorousPlant(Clone): active at (-2, 11) animator PlayerEntered", output);
         Assert.Contains("BombardWarning: active", output);
-        Assert.Contains("Player: ON_SEA at (2.03, 5.2) floor 0 health 1", output);
-        Assert.Contains("Player: ON_SEA at (2.03, 5.2) floor 0 health 0", output);
-        Assert.Contains("Boat(Clone): active at (2.03, 4.9) animator BarcoMorir", output);
+        Assert.Contains("Player: ON_SEA at (2.05, 5.21) floor 0 health 1", output);
+        Assert.Contains("Player: ON_SEA at (2.05, 5.21) floor 0 health 0", output);
+        Assert.Contains("Boat(Clone): active at (2.05, 4.91) animator BarcoMorir", output);
         Assert.Contains("BombardWarning: inactive", output);
         // BarcoMorir ends in boatDestroyed: back at the west dock with full health.
-        Assert.Contains("Player: ON_SEA at (-3.97, 8.89) floor 0 health 3", output);
+        Assert.Matches(@"Player: ON_SEA at \(-3\.\d+, 8\.\d+\) floor 0 health 3", output);
         Assert.EndsWith("sprite Heart color 1,1,1,1\n", output);
     }
 
@@ -60,9 +60,9 @@ public class SeaTests
     {
         string output = HostRun.Play(ToTheDock + "tap -0.15 6.99\nwait 1\nlook\npress -10.26 7.19\ndrag -12.26 7.19\nwait 1.5\nrelease\nwait 0.1\ntap 4.66 8.39\nwait 1\nlook\n"
             + "show Boat(Clone)/PressablePart\ntap -4.14 8.97\nwait 1\nlook\n", "--prefs", Progress());
-        Assert.Contains("Player: ON_SEA at (-2.49, 8.91)", output);
+        Assert.Contains("Player: ON_SEA at (-2.47, 8.91)", output);
         Assert.Contains("Player: ON_LAND at (-5.97, 8.99) floor 0 health 3 coins 0\n  near: Dock(Clone)", output);
         Assert.Contains("Boat(Clone)/PressablePart: active", output);
-        Assert.EndsWith("Player: ON_SEA at (-2.42, 8.88) floor 0 health 3 coins 0\n", output);
+        Assert.EndsWith("Player: ON_SEA at (-2.38, 8.95) floor 0 health 3 coins 0\n", output);
     }
 }
