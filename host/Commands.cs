@@ -82,6 +82,8 @@ public static partial class Commands
         if (sr != null) s += " sprite " + (sr.sprite ? sr.sprite.name : "none") + (sr.enabled ? "" : " (hidden)") + " color " + Rgba(sr.color);
         Image image = go.GetComponent<Image>();
         if (image != null) s += " image color " + Rgba(image.color);
+        LineRenderer line = go.GetComponent<LineRenderer>();
+        if (line != null) s += " line of " + line.positionCount + " points";
         AudioSource audio = go.GetComponent<AudioSource>();
         if (audio != null) s += audio.isPlaying ? " playing" : " silent";
         Console.WriteLine(s);

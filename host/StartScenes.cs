@@ -85,6 +85,14 @@ public static partial class Scenes
         Build.Label("FullVersionText", menu.fullVersionScreenGO.transform, "Full version", true);
         Build.Button("CloseFullVersion", menu.fullVersionScreenGO.transform, () => menu.fullVersionScreenGO.SetActive(false));
 
+        // The route the boat sails from the harbour to the first island, drawn as the menu opens.
+        GameObject boatRoute = Build.Obj("BoatRoute");
+        boatRoute.AddComponent<LineRenderer>();
+        boatRoute.AddComponent<MapRoute>().drawSpeed = 4;
+        Build.Obj("Harbour", boatRoute.transform, -8, -3);
+        Build.Obj("Bay", boatRoute.transform, -8, 0);
+        Build.Obj("Island1", boatRoute.transform, -6, 1);
+
         // Islands on the map, each a button, in a row from the west.
         GameObject dashPrefab = Engine.NewPrefab("Dash");
         dashPrefab.AddComponent<Image>();

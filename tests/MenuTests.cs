@@ -29,8 +29,9 @@ public class MenuTests
     [Fact]
     public void BootShowsTheCompanyThenTheMenuAndOpensTheCurtains()
     {
-        string output = HostRun.Play(Boot + "look\nshow LoadingCanvas\n");
+        string output = HostRun.Play(Boot + "look\nshow LoadingCanvas\nshow BoatRoute\n");
         Assert.Contains("Scene loaded: company", output);
+        Assert.Contains("BoatRoute: active at (0, 0) line of 3 points", output);
         Assert.Contains("Scene: Menu", output);
         Assert.Contains("LoadingCanvas: inactive", output);
     }
