@@ -317,7 +317,7 @@ public class ManivelaEvent : MonoBehaviour {
 	}
 
 	void MoverPad(Vector3 pos) {
-		Vector3 aux = pos - manivelaCenter.position;
+		Vector2 aux = pos - manivelaCenter.position;
 		if (aux.magnitude > manivelaRadius) {
 			aux = aux.normalized * manivelaRadius;
 		}
