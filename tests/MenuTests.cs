@@ -29,8 +29,11 @@ public class MenuTests
     [Fact]
     public void BootShowsTheCompanyThenTheMenuAndOpensTheCurtains()
     {
-        string output = HostRun.Play(Boot + "look\nshow LoadingCanvas\nshow BoatRoute\n");
+        string output = HostRun.Play(Boot + "look\nshow LoadingCanvas\nshow BoatRoute\nshow Logo/Voice\nwait 4\nshow Logo\n");
         Assert.Contains("Scene loaded: company", output);
+        // The logo's music and voice have played, and it is gone after its seven seconds.
+        Assert.Contains("Logo/Voice: active at (0, 0) playing", output);
+        Assert.Contains("No object Logo", output);
         Assert.Contains("BoatRoute: active at (0, 0) line of 3 points", output);
         Assert.Contains("Scene: Menu", output);
         Assert.Contains("LoadingCanvas: inactive", output);
