@@ -151,10 +151,14 @@ public class ObjectTests
         Assert.Contains("Gem_GemTurtle = 1\n", output);
         Assert.Contains("LevelBlocked_Level2 = 0\n", output);
 
-        // The second gem of a stone fills it: it shakes and turns green.
-        output = HostRun.Play(script + "wait 1\nshow GemStone1\nshow GemStone1/Gem2\n", "--prefs", MenuTests.Prefs(() => DataManager.SetGemStatus("GemParrot", true)));
+        // The second gem of a stone fills it: it shakes and turns green; the island's found
+        // collectible is shown in the album.
+        string prefs = MenuTests.Prefs(() => { DataManager.SetGemStatus("GemParrot", true); DataManager.SetCollectibleStatus("CollectibleShell", true); });
+        output = HostRun.Play(script + "wait 1\nshow GemStone1\nshow GemStone1/Gem2\nshow Album\nshow Album/Page1/Collectible1\n", "--prefs", prefs);
         Assert.Contains("GemStone1: active at (-3, -4) animator ConvertToFull", output);
         Assert.Contains("GemStone1/Gem2: active at (-2, -4) image color 0,1,0,1", output);
+        Assert.Contains("Album: active at (0, 0) animator Intro", output);
+        Assert.Contains("Album/Page1/Collectible1: active at (-3, 2) animator foundCollectible", output);
     }
 
     [Fact]
