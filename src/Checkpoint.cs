@@ -10,17 +10,12 @@ public class Checkpoint : InGameObject
     {
         base.OnPlayerEnter();
 
-        if (!LevelManager.Instance || LevelManager.Instance.LastSpawnPointGO == null) return;
-
-        GameObject spawnPoint = LevelManager.Instance.LastSpawnPointGO;
         // The respawn lifts the spawn point by half a tile thickness, so it is put that much lower
         // than the checkpoint to land the player right on it.
+        GameObject spawnPoint = LevelManager.Instance.LastSpawnPointGO;
         Vector3 spawnPosition = transform.position;
         spawnPosition.y -= Geometry.TileThickness / 2;
         spawnPoint.transform.position = spawnPosition;
-
-        Tile spawnTile = spawnPoint.GetComponent<Tile>();
-        if (spawnTile == null) spawnTile = spawnPoint.AddComponent<Tile>();
-        spawnTile.floor = floor;
+        spawnPoint.GetComponent<Tile>().floor = floor;
     }
 }

@@ -15,7 +15,7 @@ public class MathButton : MonoBehaviour
     /// </summary>
     public void Press()
     {
-        if (_pressed || MathManager.Instance == null)
+        if (_pressed)
             return;
 
         _pressed = true;

@@ -15,13 +15,6 @@ public class Water : MonoBehaviour
     public void setMaterial(int newWaterType)
     {
         waterType = newWaterType;
-        if (waterTypeSprites == null || waterTypeSprites.Length == 0) return;
-
-        if (waterType < 0 || waterType >= waterTypeSprites.Length)
-        {
-            Debug.Log("There is no water type " + waterType + " in " + gameObject.name);
-            return;
-        }
-        if (waterRenderer) waterRenderer.sprite = waterTypeSprites[waterType];
+        waterRenderer.sprite = waterTypeSprites[waterType];
     }
 }
