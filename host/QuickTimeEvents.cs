@@ -117,9 +117,9 @@ public static partial class Scenes
         stones._input._characterMask = 1 << QteGrabLayer;
         stones._input._animCharacter = stones._animCharacter;
 
-        // The arrow starts at the stone; a line renderer holds two points, as Unity's does.
+        // The arrow starts at the stone.
         GameObject arrow = Build.Obj("Guide", slinger.transform, 0.4f, 0.3f);
-        arrow.AddComponent<LineRenderer>().positionCount = 2;
+        arrow.AddComponent<LineRenderer>();
         stones._guide = arrow.AddComponent<StoneQTEGuide>();
         stones._guide._armPivot = Build.Obj("Arm", slinger.transform, 0, 0.3f).transform;
         stones._guide._stone = stoneGO.transform;

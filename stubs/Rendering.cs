@@ -38,8 +38,8 @@ namespace UnityEngine
 
     public class LineRenderer : Renderer
     {
-        // Replaced, never changed in place.
-        Vector3[] m_Positions = new Vector3[0];
+        // Two points to start, as a new line renderer has; replaced, never changed in place.
+        Vector3[] m_Positions = new Vector3[2];
 
         public int positionCount
         {
