@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using System.Runtime.CompilerServices;
 
 namespace UnityEngine
@@ -114,7 +113,6 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        static readonly Dictionary<Type, bool> s_HasTriggerHandler = new Dictionary<Type, bool>();
         static readonly List<(Collider2D a, Collider2D b)> s_Pairs = new List<(Collider2D, Collider2D)>();
 
         class SamePair : IEqualityComparer<(Collider2D, Collider2D)>
@@ -226,11 +224,7 @@ namespace UnityEngine
 
         static bool HasTriggerHandler(Type type)
         {
-            if (s_HasTriggerHandler.TryGetValue(type, out bool has)) return has;
-            for (Type t = type; t != null && t != typeof(MonoBehaviour) && !has; t = t.BaseType)
-                foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (m.Name == "OnTriggerEnter2D" || m.Name == "OnTriggerExit2D") { has = true; break; }
-            return s_HasTriggerHandler[type] = has;
+            return Engine.FindMethod(type, "OnTriggerEnter2D") != null || Engine.FindMethod(type, "OnTriggerExit2D") != null;
         }
 
         // ---- geometry ----
