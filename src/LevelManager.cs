@@ -246,7 +246,7 @@ public class LevelManager : MonoBehaviour
         {
             return;
         }
-        if (playerState == PlayerState.ON_LAND && boat.dockReference != null && boat.dockReference.isBoatOnThisDock)
+        if (playerState == PlayerState.ON_LAND && boat.dockReference != null && boat.dockReference.isBoatOnThisDock && boat.dockReference.IsActive)
         {
             StartCoroutine(Embark(boat));
         }
