@@ -11,7 +11,8 @@ public class SeaTests
     // west island: the pad's centre is at (-16.44, 7.48), the embark button at (-3.05, 8.98).
     const string Level = "wait 6\nclick LevelContainer2\nwait 6\n";
     // Walks east onto the west dock, beside the moored boat.
-    const string ToTheDock = Level + "press -16.44 7.48\ndrag -15.5 7.48\nwait 0.6\nrelease\nwait 0.5\n";
+    const string WalkToTheDock = "press -16.44 7.48\ndrag -15.5 7.48\nwait 0.6\nrelease\nwait 0.5\n";
+    const string ToTheDock = Level + WalkToTheDock;
 
     static string Progress()
     {
@@ -42,7 +43,7 @@ public class SeaTests
     public void ThePlantAndTheBombsSinkTheBoatWhichComesBackToItsDock()
     {
         // The embark button does nothing away from the dock; at the dock it boards.
-        string output = HostRun.Play(Level + "tap -3.05 8.98\nwait 1.5\nlook\n" + ToTheDock.Substring(Level.Length) + "tap -0.15 8.99\nwait 1.5\npress -10.28 7.18\ndrag -10.28 9.18\nwait 0.5\nrelease\nwait 0.8\nlook\nshow CarnivorousPlant(Clone)\n"
+        string output = HostRun.Play(Level + "tap -3.05 8.98\nwait 1.5\nlook\n" + WalkToTheDock + "tap -0.15 8.99\nwait 1.5\npress -10.28 7.18\ndrag -10.28 9.18\nwait 0.5\nrelease\nwait 0.8\nlook\nshow CarnivorousPlant(Clone)\n"
             + "press -8.93 7.83\ndrag -7.96 6.08\nwait 3\nrelease\nshow BombardWarning\nwait 2\nlook\nwait 2.5\nlook\nshow Boat(Clone)\nshow BombardWarning\nwait 2\nlook\nshow HUD/Heart1\n", "--prefs", Progress());
         Assert.Contains("Player: ON_LAND at (-9.95, 8.99) floor 0 health 3 coins 0\n", output);
         Assert.Contains("Player: ON_SEA at (-2.49, 9.84) floor 0 health 2 coins 0", output);
