@@ -86,13 +86,10 @@ public static partial class Scenes
     /// one's object, and so both, across scene loads).</summary>
     static partial void BuildLevelObjects(Camera cam, HUDManager hud)
     {
-        s_pools = Build.Obj("ObjectPools");
-        Pool(s_pools, "coins", "InGameObjects/Pickable/Coin", 10);
-        Pool(s_pools, "cannonballs", "InGameObjects/Projectiles/CannonBall", 4);
+        GameObject pools = Build.Obj("ObjectPools");
+        Pool(pools, "coins", "InGameObjects/Pickable/Coin", 10);
+        Pool(pools, "cannonballs", "InGameObjects/Projectiles/CannonBall", 4);
     }
-
-    /// <summary>The level's one object for every pool.</summary>
-    static GameObject s_pools;
 
     static void Pool(GameObject go, string name, string prefab, int count)
     {

@@ -103,8 +103,8 @@ public static partial class Scenes
         Build.Box(embark, Build.ButtonsLayer, 1.5f, 1.5f);
         Snap(embark, BorderSnap.Side.right, BorderSnap.Height.bottom, 2f, 4f);
 
-        // The first pool keeps its object across scenes (ObjectPool.Awake): the level's pools share it.
-        ObjectPool pool = s_pools.AddComponent<ObjectPool>();
+        // Its own object, left with the scene: the next level's pool of that name takes its place (ObjectPool.Awake).
+        ObjectPool pool = Build.Obj("ObjectPools").AddComponent<ObjectPool>();
         pool._poolName = "bombardmentDanger";
         pool._prefab = s_bombardmentMarker;
         pool._objectCount = 6;

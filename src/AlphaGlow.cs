@@ -38,7 +38,8 @@ public class AlphaGlow : MonoBehaviour
             progress -= twoPi;
         }
 
-        color.a = alphaClamp * Mathf.Sin(progress) + MinAlpha;
+        // The sine is moved into 0..1, so the alpha stays between MinAlpha and MaxAlpha.
+        color.a = alphaClamp * (Mathf.Sin(progress) + 1) / 2 + MinAlpha;
         sr.color = color;
     }
 }

@@ -226,7 +226,7 @@ public class Boat : InteractuableObject
                 //si choca, ir a la diagonal a la que va ese obstáculo (que no colisione otra vez)
                 if (_currentDirection == (int)InputManager.DireccionesPad.NO)
                 {
-                    _stepDirection = _directions[(int)InputManager.DireccionesPad.REPOSO];
+                    _stepDirection = _directions[(int)InputManager.DireccionesPad.N];
                 }
                 else
                 {
@@ -813,7 +813,11 @@ public class Boat : InteractuableObject
 
         //Base palpitante
         palpitando = true;
-        StartCoroutine(PalpitarCompleto());
+        if (pulseRoutine != null)
+        {
+            StopCoroutine(pulseRoutine);
+        }
+        pulseRoutine = StartCoroutine(PalpitarCompleto());
 
     }
 
@@ -871,18 +875,18 @@ public class Boat : InteractuableObject
     }
 
     /// <summary>
-    /// Pulses from the current scale up to that scale times scaleMultiplierDano, so it starts from
-    /// wherever a previous pulse left off.
+    /// Pulses between the boat's initial scale and that scale times scaleMultiplierDano, starting
+    /// from wherever a previous pulse left off.
     /// </summary>
     IEnumerator PalpitarDano()
     {
         bool aumentar = true;
         Vector2 settingScale = objectTransform.localScale;
 
-    //Empezar palpitando hacia arriba desde el tamaño actual (el anterior corregió hacia empezar al initial, si ya pasó el palpito)
-        initialScaleDano = objectTransform.localScale;
-        targetScaleDano.x = objectTransform.localScale.x * scaleMultiplierDano;
-        targetScaleDano.y = objectTransform.localScale.y * scaleMultiplierDano;
+    //Empezar palpitando hacia arriba desde el tamaño actual, entre el tamaño inicial y el aumentado
+        initialScaleDano = initialScale;
+        targetScaleDano.x = initialScale.x * scaleMultiplierDano;
+        targetScaleDano.y = initialScale.y * scaleMultiplierDano;
 
         while (palpitandoDano)
         {
@@ -911,8 +915,8 @@ public class Boat : InteractuableObject
         }
         while (settingScale.x > initialScaleDano.x)
         {
-            settingScale.x -= Time.deltaTime * scaleSpeed;
-            settingScale.y -= Time.deltaTime * scaleSpeed;
+            settingScale.x -= Time.deltaTime * scaleSpeedDano;
+            settingScale.y -= Time.deltaTime * scaleSpeedDano;
             
             objectTransform.localScale = settingScale;
             yield return 0;

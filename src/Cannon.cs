@@ -33,7 +33,8 @@ public class Cannon : InGameObject {
 	public ParticleSystem _explosionFX;
 
 	private void Start() {
-		_spawnPoint = transform.Find("Pivote/SpawnPoint").gameObject;
+		Transform spawnPoint = transform.Find("Pivote/SpawnPoint");
+		_spawnPoint = spawnPoint ? spawnPoint.gameObject : null;
 		_animator = GetComponent<Animator>();
 		if (!_spawnPoint) {
 			Debug.Log("There is no GameObject called Pivote/SpawnPoint in the cannon");

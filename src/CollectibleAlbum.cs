@@ -146,7 +146,8 @@ public class CollectibleAlbum : MonoBehaviour
 	{
 		currentCollectible = getContainerForThisCollectibleSO(collectible);
 		
-		goToPage(currentCollectible.pairOfPagesNumber);
+		currentPairOfPagesNumber = currentCollectible.pairOfPagesNumber;
+		goToPage(currentPairOfPagesNumber);
 		
 		GetComponent<Animator>().Play("Intro", -1, 0);
 	}

@@ -46,12 +46,15 @@ public class CollectibleAlbumInput : MonoBehaviour {
 		}
 
 		//raycast
+		_dedoActual = -1;
 		for (int i = 0; i < Input.touches.Length; i++) //Para poder diferenciar entre los diferentes toques si hay varios, tiene que hacer el recorrido
 		{
 			Touch touch = Input.touches[i];
 			// Every touch that begins this frame is tested, so two fingers can press two buttons.
 			if(touch.phase == TouchPhase.Began)
 			{
+				// The mouse press that a touch may also raise is then skipped.
+				_dedoActual = touch.fingerId;
 				//Obtener la posicion del toque
 				Vector3 tPosition = touch.position;
 				// Depth along the camera's view, used to turn the screen point into a world point.

@@ -30,6 +30,7 @@ public class CurtainsManager : MonoBehaviour
     public float rotateSpeed = 80f;
 
     Vector3 vectorForward = Vector3.forward;
+    Coroutine closeRoutine;
 
     void Awake()
     {
@@ -57,22 +58,21 @@ public class CurtainsManager : MonoBehaviour
     {
         if (openingCurtains)
         {
-            // A fresh enumerator is passed, so this StopCoroutine does not stop the coroutine
-            // already running.
-            StopCoroutine(CloseCourtains(action));
+            // Stops the close still running, so only the last action runs.
+            StopCoroutine(closeRoutine);
         }
 
-        StartCoroutine(CloseCourtains(action));
+        closeRoutine = StartCoroutine(CloseCourtains(action));
     }
 
     public void ActivateCurtainsWithSceneAndDo(ActionWhenClosedDelegate action)
     {
         if (openingCurtains)
         {
-            StopCoroutine(CloseCourtainsWithScene(action));
+            StopCoroutine(closeRoutine);
         }
 
-        StartCoroutine(CloseCourtainsWithScene(action));
+        closeRoutine = StartCoroutine(CloseCourtainsWithScene(action));
     }
 
 

@@ -310,9 +310,9 @@ public class DataManager
         }
         set
         {
-            // Analytics receives the age only the first time it is set, while the "Age" key is
-            // still absent.
-            if (!PlayerPrefs.HasKey("Age"))
+            // Analytics receives the age only the first time it is set, while the stored age is
+            // still 0 (a read seeds the key with 0).
+            if (Age == 0)
             {
                 AnalyticsManager.SendAge(value);
             }

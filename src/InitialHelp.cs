@@ -45,9 +45,11 @@ public class InitialHelp : MonoBehaviour {
     }
     void OnDestroy()
     {
-        // This runs for the destroyed duplicate too, which clears Instance even while the first
-        // copy is still alive.
-        s_initialHelp = null;
+        // A destroyed duplicate leaves Instance to the first copy.
+        if (s_initialHelp == this)
+        {
+            s_initialHelp = null;
+        }
     }
 
     public void ShowHelp(HelpClip _clipRequested)

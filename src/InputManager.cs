@@ -103,11 +103,14 @@ public class InputManager : MonoBehaviour {
             // Pause and cinematic drop the pad and clear its direction, so the player does not
             // keep moving when play resumes.
             _dedoActual = -1;
-            SoltarPad();
+            // Deactivated input stays inactive through a pause or a cinematic.
+            if (_estado != EstadosInput.INACTIVO) {
+                SoltarPad();
+            }
             pad.gameObject.SetActive(false);
             ActualizaDireccionPad();
         } else {
-            if (!pad.gameObject.activeSelf) {
+            if (!pad.gameObject.activeSelf && _estado != EstadosInput.INACTIVO) {
                 pad.gameObject.SetActive(true);
             }
 
@@ -150,7 +153,7 @@ public class InputManager : MonoBehaviour {
                     pos = t.position;
                     pos.z = 8.99f;
                     pos = _mainCamera.ScreenToWorldPoint(pos);
-                    if (MostrarPad(pos,0)) {
+                    if (MostrarPad(pos,t.fingerId)) {
                         _estado = EstadosInput.SIGUIENDO_PAD;
                         break;
                     }

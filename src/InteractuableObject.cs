@@ -41,6 +41,7 @@ public abstract class InteractuableObject : InGameObject
     internal Vector2 initialScale;
     internal Vector2 targetScale;
     internal bool palpitando;
+    internal Coroutine pulseRoutine;
 
     internal int numberOfActivationNeeded;
 
@@ -98,14 +99,19 @@ public abstract class InteractuableObject : InGameObject
         {
             highlightHalo.SetActive(true);
         }
+        // A pulse still shrinking back from an earlier highlight is stopped, so only one writes the scale.
+        if (pulseRoutine != null)
+        {
+            StopCoroutine(pulseRoutine);
+        }
         if (highlightOnlyY)
         {
-            StartCoroutine(PalpitarY());
+            pulseRoutine = StartCoroutine(PalpitarY());
         }
         else
         {
 
-            StartCoroutine(PalpitarCompleto());
+            pulseRoutine = StartCoroutine(PalpitarCompleto());
         }
     }
 

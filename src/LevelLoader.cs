@@ -90,9 +90,8 @@ public class LevelLoader : MonoBehaviour
             return;
         }
 
-        // The sprite arrays are filled only outside the editor. Each holds every asset under
-        // BuildAtlas/<atlas name>, and CreateTile indexes them by sprite ID.
-        if (!Application.isEditor)
+        // Each sprite array holds every asset under BuildAtlas/<atlas name>, and CreateTile
+        // indexes them by sprite ID.
         { //sirve para buscar la referencia de cada sprite en el spritemap, lo jorobante es que solo detecta la ultima referencia de cada sprite en orden cronologico del spritemap
             Debug.Log("what");
             _spritesTileReferences = Resources.LoadAll("BuildAtlas/" + map.atlasTileName);
@@ -568,10 +567,9 @@ public class LevelLoader : MonoBehaviour
             }
             else
             {
-                // An unknown type ends the whole loop with break, not continue, so no object
-                // listed after it gets created.
+                // A type with no branch is skipped; the objects listed after it are still created.
                 Debug.Log("No se ha podido instanciar los objetos de tipo " + objectXML.type + " porque no se ha implementado");
-                break;
+                continue;
             }
             // Parenting comes first so that the transform read from the XML is applied in the
             // container's local space.

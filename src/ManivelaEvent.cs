@@ -287,7 +287,7 @@ public class ManivelaEvent : MonoBehaviour {
 		float ang = Vector2.Angle(Vector2.up, _infoPad);
 		
 		// Si el módulo es muy pequeño, no cuenta
-		if (_infoPad.magnitude < manivelaCenterThreshold || _infoPad.magnitude >= 0.9) {
+		if (_infoPad.magnitude < manivelaCenterThreshold) {
 			_direccionPad = InputManager.DireccionesPad.REPOSO;
 		} else if (_infoPad.x > 0) {
 			// Each direction covers 45 degrees, centred on its compass point; x decides east or

@@ -262,6 +262,7 @@ public class MathManager : MonoBehaviour
 			}
 			
 			
+            Score = 0;
             correctOperations = 0;
             incorrectOperations = 0;
 
@@ -497,10 +498,8 @@ public class MathManager : MonoBehaviour
                         return true;
                     }
 
-                    // This check uses the shrinking copy possibleC, unlike the other two which use
-                    // the full lists.
-                    if ((_possibleA.Contains(currentValue1) && possibleC.Contains(currentValue2) && _mathOperation.CheckOperation(currentValue1, b, currentValue2)) ||
-                        (_possibleA.Contains(currentValue2) && possibleC.Contains(currentValue1) && _mathOperation.CheckOperation(currentValue2, b, currentValue1)))
+                    if ((_possibleA.Contains(currentValue1) && _possibleC.Contains(currentValue2) && _mathOperation.CheckOperation(currentValue1, b, currentValue2)) ||
+                        (_possibleA.Contains(currentValue2) && _possibleC.Contains(currentValue1) && _mathOperation.CheckOperation(currentValue2, b, currentValue1)))
                     {
                         magicNumber = b;
 

@@ -43,8 +43,8 @@ public class MovingPlatform : InGameObject {
 		if (levelManagerRef == null) {
 			levelManagerRef = LevelManager.Instance;
 		}
-		// Single-point lists pass this check but move toward the unset target of zero.
-		if (patrolActive && positionToGo.Count > 0 && levelManagerRef.playerState != LevelManager.PlayerState.PAUSE && levelManagerRef.playerState != LevelManager.PlayerState.CINEMATIC) {
+		// As in Start, a patrol needs at least two points.
+		if (patrolActive && positionToGo.Count >= 2 && levelManagerRef.playerState != LevelManager.PlayerState.PAUSE && levelManagerRef.playerState != LevelManager.PlayerState.CINEMATIC) {
 			currentWaitTime -= Time.deltaTime;
 			if (currentWaitTime <= 0f) {
 				_nextPosition = Vector3.MoveTowards(transform.position, _targetEndPatrol, movingSpeed * Time.deltaTime);

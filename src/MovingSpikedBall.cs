@@ -35,14 +35,14 @@ public class MovingSpikedBall : InGameObject
     private float currentWaitTime;
 
     private float currentWaitLag;
+    private bool previousPatrolState;
 
 
     LevelManager levelManagerRef;
     // Use this for initialization
     void Start()
     {
-        // With fewer than two points the object keeps its scene position and the patrol target
-        // stays at the origin.
+        // With fewer than two points the object keeps its scene position and does not patrol.
         if (positionToGo.Count >= 2)
         {
             transform.position = positionToGo[0];
@@ -62,8 +62,8 @@ public class MovingSpikedBall : InGameObject
         }
 
         // While patrolling or paused, the facePlayer branch below never runs; it only turns toward
-        // the player when the patrol is off or there are no points.
-        if (patrolActive && positionToGo.Count > 0 && levelManagerRef.playerState != LevelManager.PlayerState.PAUSE)
+        // the player when the patrol is off or there are fewer than two points.
+        if (patrolActive && positionToGo.Count >= 2 && levelManagerRef.playerState != LevelManager.PlayerState.PAUSE)
         {
             // The countdown runs every frame, so it goes below zero between arrivals; only the
             // sign matters here.
@@ -211,8 +211,11 @@ public class MovingSpikedBall : InGameObject
     IEnumerator playerHit()
     {
         // The previous state is restored rather than set to true, so a patrol that was off stays
-        // off.
-        bool previousPatrolState = patrolActive;
+        // off. A hit while the particles of another are still on keeps the state saved before it.
+        if (!hitParticles.activeSelf)
+        {
+            previousPatrolState = patrolActive;
+        }
         patrolActive = false;
         hitParticles.SetActive(true);
 

@@ -24,7 +24,7 @@ public class NonPassable : MonoBehaviour
 
     void Awake()
     {
-        if(_ingameObjectParent == null)
+        if(_ingameObjectParent == null && transform.parent != null)
         {
             // Falls back to the parent's component when none was assigned in the inspector.
             _ingameObjectParent = transform.parent.GetComponent<InGameObject>();

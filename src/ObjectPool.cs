@@ -25,9 +25,10 @@ public class ObjectPool : MonoBehaviour
             Pools = new Dictionary<string, ObjectPool>();
         }
 
-        if (!Pools.ContainsKey(_poolName))
+        // A pool destroyed with its scene is replaced by the next one with its name.
+        if (!Pools.ContainsKey(_poolName) || !Pools[_poolName])
         {
-            Pools.Add(_poolName, this);
+            Pools[_poolName] = this;
 
             if (_prefab != null)
             {
@@ -38,7 +39,7 @@ public class ObjectPool : MonoBehaviour
         else
         {
             // A pool with a name that is already registered removes only this component, leaving
-            // the first pool with that name in use.
+            // the living pool with that name in use.
             Destroy(this);
         }
     }
@@ -53,8 +54,12 @@ public class ObjectPool : MonoBehaviour
 
         for (int i = 0; i < _objectCount; i++)
         {
-            _pool[i] = Instantiate(_prefab, transform);
-            _pool[i].SetActive(false);
+            // A slot already handed out by GetGameObject is kept.
+            if (!_pool[i])
+            {
+                _pool[i] = Instantiate(_prefab, transform);
+                _pool[i].SetActive(false);
+            }
             yield return null;
         }
     }
@@ -68,6 +73,12 @@ public class ObjectPool : MonoBehaviour
             // Round-robin reuse: once every slot has been handed out, the oldest object is moved
             // and returned again, even if it is still active.
             nextIndex = (nextIndex + 1) % _pool.Length;
+
+            // A slot not made yet by instantiateObjects is made now.
+            if (!_pool[i])
+            {
+                _pool[i] = Instantiate(_prefab, transform);
+            }
 
             _pool[i].transform.position = position;
             _pool[i].SetActive(true);

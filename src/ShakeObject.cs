@@ -12,7 +12,12 @@ public class ShakeObject : MonoBehaviour
 
     public void Shake()
     {
-        // The routine records the current local position as the rest position when it starts.
+        // The routine records the current local position as the rest position when it starts, so
+        // a shake still running is cancelled back to its rest position first.
+        if (shakeRoutine != null)
+        {
+            CancelShake();
+        }
         shakeRoutine = StartCoroutine(ShakeCameraRandomly());
     }
 
@@ -45,5 +50,6 @@ public class ShakeObject : MonoBehaviour
 
         // Return exactly to the rest position once shakeTime has elapsed.
         transform.localPosition = initialPosition;
+        shakeRoutine = null;
     }
 }

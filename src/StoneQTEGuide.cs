@@ -36,8 +36,7 @@ public class StoneQTEGuide : MonoBehaviour {
 		_input = FindObjectOfType<StoneQTEInput>();
 		_arrowHeadInitialPosition = transform.position;
 		_armPivotInitialEuler = _armPivot.eulerAngles;
-		// _armPivotEuler is still zero here, so the initial angle read is 0.
-		_armInitialAngle = _armPivotEuler.z;
+		_armInitialAngle = _armPivotInitialEuler.z;
 		_lineRenderer.enabled = false;
 	}
 

@@ -152,6 +152,16 @@ public class LevelTests
             Assert.Null(XMLMapDecoder.LoadMap("Nowhere"));
             Assert.Throws<InvalidOperationException>(() => XMLMapDecoder.LoadMap("Broken"));
             new GameObject("Loader").AddComponent<LevelLoader>().InstantiateMap("Nowhere");
+
+            // An object of a type the loader has no branch for is skipped, and the next one is made.
+            File.WriteAllText(Path.Combine(Engine.ResourcesFolder, "Mapas", "Roots.xml"), "<MapContainerXML mapName=\"Roots\" size=\"1\" atlasTileName=\"tiles\">"
+                + "<water waterType=\"1\"/><floors><floor floorNumber=\"0\"><tiles><tile id=\"0\" tileSpriteID=\"1\"/></tiles></floor></floors><objects>"
+                + "<object type=\"ROOTS\" objectID=\"1\"/><object type=\"PALM_TREE\" objectID=\"2\"/></objects></MapContainerXML>");
+            Scenes.Register();
+            new GameObject("Loader").AddComponent<LevelLoader>().InstantiateMap("Roots");
+            for (int i = 0; i < 5; i++) Engine.Step();
+            Assert.True(LevelLoader.levelIsLoaded);
+            Assert.Contains(Engine.AllObjects(), o => o.name == "PalmTree(Clone)");
         }
         finally
         {

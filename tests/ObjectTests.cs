@@ -13,13 +13,18 @@ public class ObjectTests
     // find it where the camera has gone, 6.5 to its left and 2.5 below.
     const string Pad = "wait 6\nclick LevelContainer1\nwait 6\npress -6.5 4.05\n";
 
+    // North-east to the chest, and a tap opens it: the level is won.
+    internal const string ToTheChest = Pad + "drag -5.645 4.332\nwait 0.9\nrelease\nwait 0.1\ntap 5.97 7.2\n";
+
     static int Count(string output, string pattern) { return Regex.Matches(output, pattern).Count; }
 
     [Fact]
     public void BreakingABoxAndABarrelDropsCoinsAndOpensTheWay()
     {
-        string output = HostRun.Play(Pad + "drag -5.62 3.85\nwait 0.48\nrelease\nwait 0.1\ntap 1.99 4.91\nlook\nwait 0.7\nlook\nshow break wood\n"
+        string output = HostRun.Play(Pad + "drag -5.62 3.85\nwait 0.48\nrelease\nwait 4.1\nshow Box(Clone)/HighlightHalo\ntap 1.99 4.91\nlook\nwait 0.7\nlook\nshow break wood\n"
             + "tap 3.98 4.91\nwait 0.7\nshow Barrel(Clone)\nshow Coin(Clone)\nwait 1.5\nshow Box(Clone)\npress -3.58 3.68\ndrag -4.26 3.09\nwait 0.3\nrelease\nlook\n", "--seed", "1");
+        // Its halo's glow stays within its bounds as the sine goes below zero.
+        Assert.Contains("Box(Clone)/HighlightHalo: active at (1.99, 4.41) sprite Halo color 1,1,1,0.41", output);
         Assert.Contains("Player: ATTACKING at (2.92, 5.18)", output);
         Assert.Contains("Player: ON_LAND at (2.92, 5.18)", output);
         Assert.Contains("break wood: active at (0, 0) playing", output);
@@ -134,7 +139,7 @@ public class ObjectTests
     [Fact]
     public void OpeningTheChestWinsTheLevelAndTheMapShowsIt()
     {
-        string script = Pad + "drag -5.645 4.332\nwait 0.9\nrelease\nwait 0.1\ntap 5.97 7.2\nwait 1.6\nlook\nshow HUD\nshow Chest(Clone)/Gem\nshow Crystal(Clone)\n"
+        string script = ToTheChest + "wait 1.6\nlook\nshow HUD\nshow Chest(Clone)/Gem\nshow Crystal(Clone)\n"
             + "wait 6\nshow GemStone1/Gem1\nshow LevelContainer1/Chest\nshow LevelContainer2/Fog\nprefs\n";
         string output = HostRun.Play(script);
         Assert.Contains("Player: CINEMATIC at (5.14, 6.54) floor 0 health 3 coins 3", output);
@@ -159,6 +164,12 @@ public class ObjectTests
         Assert.Contains("GemStone1/Gem2: active at (-2, -4) image color 0,1,0,1", output);
         Assert.Contains("Album: active at (0, 0) animator Intro", output);
         Assert.Contains("Album/Page1/Collectible1: active at (-3, 2) animator foundCollectible", output);
+
+        // A collectible of the second spread opens the album there, and its previous arrow goes back to the first.
+        prefs = MenuTests.Prefs(() => { DataManager.SetLevelBlockedStatus("Level3", false); DataManager.SetLevelPlayableStatus("Level3", true); DataManager.SetCollectibleStatus("CollectibleCompass", true); });
+        output = HostRun.Play(script.Replace("LevelContainer1", "LevelContainer3") + "wait 1\nshow Album/Page3\nclick PreviousPage\nwait 1.5\nshow Album/Page1\n", "--prefs", prefs);
+        Assert.Contains("Album/Page3: active", output);
+        Assert.Contains("Album/Page1: active", output);
     }
 
     [Fact]

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using Xunit;
 
@@ -16,12 +17,13 @@ public class QuickTimeEventTests
     // North-west, then north: over the rope and on.
     const string North = "wait 6\nclick LevelContainer1\nwait 6\npress -6.5 4.05\ndrag -7.136 4.686\nwait 0.5\nrelease\nwait 1.5\npress -8.45 5.22\ndrag -8.45 6.12\n";
 
-    /// <summary>Turns of the crank, a finger going round the wheel 1.4 from its centre from north, a
-    /// point every four frames: clockwise, or back.</summary>
-    static string Turns(int count, bool clockwise = true)
+    /// <summary>Turns of the crank, a finger pressed 1.4 north of the wheel's centre going round it
+    /// (1.4 from it, or radius), a point every four frames: clockwise, or back.</summary>
+    static string Turns(int count, bool clockwise = true, double radius = 1.4)
     {
-        string[] points = { "-2.11 8.15", "-1.7 7.16", "-2.11 6.17", "-3.1 5.76", "-4.09 6.17", "-4.5 7.16", "-4.09 8.15", "-3.1 8.56" };
-        if (!clockwise) points = points.Reverse().Skip(1).Append("-3.1 8.56").ToArray();
+        string[] points = Enumerable.Range(1, 8).Select(i => FormattableString.Invariant(
+            $"{-3.1 + radius * Math.Sin(i * Math.PI / 4):0.##} {7.16 + radius * Math.Cos(i * Math.PI / 4):0.##}")).ToArray();
+        if (!clockwise) points = points.Reverse().Skip(1).Append(points[7]).ToArray();
         string turn = string.Concat(points.Select(p => "drag " + p + "\nwait 0.05\n"));
         return "press -3.1 8.56\n" + string.Concat(Enumerable.Repeat(turn, count));
     }
@@ -108,10 +110,12 @@ public class QuickTimeEventTests
     public void TheCrankPushesOnlyClockwiseAndItsBarrierIsUpAgainWhenReopened()
     {
         string output = HostRun.Play(ToTheCrank + Turns(2, false) + "show ManivelaQTE/Barrier\n" + Turns(1) + "show ManivelaQTE/Barrier\nrelease\n"
-            + "tap 4.4 11.66\ntap -0.995 7.77\nwait 1.2\nshow ManivelaQTE/Barrier\n");
+            + "tap 4.4 11.66\ntap -0.995 7.77\nwait 1.2\nshow ManivelaQTE/Barrier\n" + Turns(1, true, 2.4) + "show ManivelaQTE/Barrier\n");
         Assert.Contains("ManivelaQTE/Barrier: active at (1.9, 7.66)", output);
         Assert.Contains("ManivelaQTE/Barrier: active at (1.9, 6.59)", output);
-        Assert.EndsWith("ManivelaQTE/Barrier: active at (1.89, 7.66) sprite Barrier color 1,1,1,1\n", output);
+        Assert.Contains("ManivelaQTE/Barrier: active at (1.89, 7.66) sprite Barrier color 1,1,1,1\n", output);
+        // A finger beyond the wheel's rim turns it too.
+        Assert.EndsWith("ManivelaQTE/Barrier: active at (1.89, 6.63) sprite Barrier color 1,1,1,1\n", output);
     }
 
     [Fact]

@@ -13,6 +13,9 @@ public class SeaTests
     // Walks east onto the west dock, beside the moored boat.
     const string WalkToTheDock = "press -16.44 7.48\ndrag -15.5 7.48\nwait 0.6\nrelease\nwait 0.5\n";
     const string ToTheDock = Level + WalkToTheDock;
+    // From the dock by the embark button, north past the plant, then south-east into the bombardment zone.
+    const string ToTheBombs = "tap -0.15 8.99\nwait 1.5\npress -10.28 7.18\ndrag -10.28 9.18\nwait 0.5\nrelease\nwait 0.8\nlook\nshow CarnivorousPlant(Clone)\n"
+        + "press -8.93 7.83\ndrag -7.96 6.08\nwait 3\nrelease\nshow BombardWarning\nwait 2\nlook\nwait 2.5\nlook\nshow Boat(Clone)\n";
 
     static string Progress()
     {
@@ -43,19 +46,22 @@ public class SeaTests
     public void ThePlantAndTheBombsSinkTheBoatWhichComesBackToItsDock()
     {
         // The embark button does nothing away from the dock; at the dock it boards.
-        string output = HostRun.Play(Level + "tap -3.05 8.98\nwait 1.5\nlook\n" + WalkToTheDock + "tap -0.15 8.99\nwait 1.5\npress -10.28 7.18\ndrag -10.28 9.18\nwait 0.5\nrelease\nwait 0.8\nlook\nshow CarnivorousPlant(Clone)\n"
-            + "press -8.93 7.83\ndrag -7.96 6.08\nwait 3\nrelease\nshow BombardWarning\nwait 2\nlook\nwait 2.5\nlook\nshow Boat(Clone)\nshow BombardWarning\nwait 2\nlook\nshow HUD/Heart1\n", "--prefs", Progress());
+        string output = HostRun.Play(Level + "tap -3.05 8.98\nwait 1.5\nlook\n" + WalkToTheDock + ToTheBombs + "show BombardWarning\nwait 2\nlook\nshow HUD/Heart1\n", "--prefs", Progress());
         Assert.Contains("Player: ON_LAND at (-9.95, 8.99) floor 0 health 3 coins 0\n", output);
         Assert.Contains("Player: ON_SEA at (-2.49, 9.84) floor 0 health 2 coins 0", output);
         Assert.Contains("CarnivorousPlant(Clone): active at (-2, 11) animator PlayerEntered", output);
         Assert.Contains("BombardWarning: active", output);
         Assert.Contains("Player: ON_SEA at (2.26, 5.39) floor 0 health 1", output);
-        Assert.Contains("Player: ON_SEA at (2.26, 5.37) floor 0 health 0", output);
+        Assert.Contains("Player: ON_SEA at (2.26, 5.38) floor 0 health 0", output);
         Assert.Contains("Boat(Clone): active at (2.26, 5.08) animator BarcoMorir", output);
         Assert.Contains("BombardWarning: inactive", output);
         // BarcoMorir ends in boatDestroyed: back at the west dock with full health.
         Assert.Matches(@"Player: ON_SEA at \(-3\.\d+, 8\.\d+\) floor 0 health 3", output);
         Assert.EndsWith("sprite Heart color 1,1,1,1\n", output);
+
+        // After another level has been won, this level's bombs still come from its own pool.
+        output = HostRun.Play(ObjectTests.ToTheChest + "wait 2\n" + ToTheDock + ToTheBombs, "--prefs", Progress());
+        Assert.Contains("Boat(Clone): active at (2.26, 5.08) animator BarcoMorir", output);
     }
 
     [Fact]
