@@ -65,7 +65,7 @@ public class BorderSnap : MonoBehaviour
 		}
 
 		if(_height != Height.middle){
-			pos.y = (((int)_height == (int)Height.top)?1:-1) * (ortographicSize - _verticalDistance*_scaleChange) + Camera.main.transform.position.y;
+			pos.y = ((_height == Height.top)?1:-1) * (ortographicSize - _verticalDistance*_scaleChange) + Camera.main.transform.position.y;
 		}
 		else{
 			pos.y = Camera.main.transform.position.y;

@@ -64,7 +64,7 @@ public class CannonEvent : MonoBehaviour
     {
         if (gunpowderMaterial.isSet && cannonBallMaterial.isSet && fuseMaterial.isSet)
         {
-            _animator.GetComponent<Animator>().Play("Cheering", -1 , 0);
+            _animator.Play("Cheering", -1 , 0);
             closeQteButtonScript.isPressable = false;
             if (MusicManager.Instance)
             {

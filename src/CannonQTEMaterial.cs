@@ -111,7 +111,7 @@ public class CannonQTEMaterial : MonoBehaviour {
 				cannonEventScript.CheckIsCatapultIsCompleted();
 
 				//Mostrar parte de la catapulta
-				UsableCannon usableCannon = GameObject.FindGameObjectWithTag(TagManager.usableCannon).gameObject.GetComponent<UsableCannon>();
+				UsableCannon usableCannon = GameObject.FindGameObjectWithTag(TagManager.usableCannon).GetComponent<UsableCannon>();
 				usableCannon.showPartOfCatapult(material);
 
 				//Ocultamos la imagen de la catapulta correspondiente de la interfaz del jugador
@@ -133,7 +133,7 @@ public class CannonQTEMaterial : MonoBehaviour {
 				cannonEventScript.CheckIsCatapultIsCompleted();
 
 				//Mostrar parte de la catapulta
-				UsableCannon usableCannon = GameObject.FindGameObjectWithTag(TagManager.usableCannon).gameObject.GetComponent<UsableCannon>();
+				UsableCannon usableCannon = GameObject.FindGameObjectWithTag(TagManager.usableCannon).GetComponent<UsableCannon>();
 				usableCannon.showPartOfCatapult(material);
 
 				//Ocultamos la imagen de la catapulta correspondiente de la interfaz del jugador

@@ -1257,9 +1257,8 @@ public class LevelLoader : MonoBehaviour
     private GameObject instantiateCheckpoint(ObjectXML objectXML)
     {
         GameObject newObject = InstantiatePrefab(LoadPrefab(ref _checkpointPrefab, "InGameObjects/Map/Checkpoint"));
-        // The variable name does not match the type; it holds the Checkpoint component.
-        Checkpoint cofreInGameScript = newObject.GetComponent<Checkpoint>();
-        cofreInGameScript.objectID = objectXML.objectID;
+        Checkpoint checkpointInGameScript = newObject.GetComponent<Checkpoint>();
+        checkpointInGameScript.objectID = objectXML.objectID;
         return newObject;
     }
 
@@ -1565,19 +1564,19 @@ public class LevelLoader : MonoBehaviour
             // Added to the group's list in XML order, before the cannon's own settings are
             // applied.
             cannonGroupScript.cannonList.Add(cannonInGame.GetComponent<Cannon>());
-            cannonInGame.transform.parent = cannonGroupScript.transform.Find("Cannons").transform;
+            cannonInGame.transform.parent = cannonGroupScript.transform.Find("Cannons");
             //asignamos parametros del cañon del XML
             setNewObjectTransform(cannonInGame, cannon.transform);
-            Cannon cannonIGS = cannonInGame.GetComponent<Cannon>();
-            cannonIGS.facing = cannon.facing;
-            cannonIGS.delayToFire = cannon.delayToFire;
+            Cannon cannonInGameScript = cannonInGame.GetComponent<Cannon>();
+            cannonInGameScript.facing = cannon.facing;
+            cannonInGameScript.delayToFire = cannon.delayToFire;
             // Every cannon takes the group's floor from the XML entry.
-            cannonIGS.floor = objectXML.floor;
+            cannonInGameScript.floor = objectXML.floor;
             // Prefab intervals are cleared so only the XML ones remain, kept in order.
-            cannonIGS.fireIntervals.Clear();
+            cannonInGameScript.fireIntervals.Clear();
             foreach (FireIntervalXML fire in cannon.fireIntervalXMLList)
             {
-                cannonIGS.fireIntervals.Add(
+                cannonInGameScript.fireIntervals.Add(
                     new Cannon.CannonFireInterval(fire.projectileSpeed, fire.cooldownForNextFire)
                 );
             }
@@ -1594,7 +1593,7 @@ public class LevelLoader : MonoBehaviour
                     }
                 }
                 // The reference is to the Projectile on the prefab asset, not on a scene instance.
-                cannonIGS.projectile = _cannonBallPrefab.GetComponent<Projectile>();
+                cannonInGameScript.projectile = _cannonBallPrefab.GetComponent<Projectile>();
             }
             else
             {

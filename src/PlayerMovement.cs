@@ -29,7 +29,7 @@ public class PlayerMovement : MonoBehaviour
     /// One floor step in world Y is half a tile thickness. Every floor change moves
     /// groundedPosition.y by this amount.
     /// </summary>
-    private static float _floorHeight = Geometry.TileThickness / 2;
+    private static float _floorHeight = Geometry.FloorHeight;
 
     public LayerMask tilesMask;
     public LayerMask tileFountainMask;
@@ -313,11 +313,11 @@ public class PlayerMovement : MonoBehaviour
                 {
                     // Indices wrap 8 -> 1 and 1 -> 8, so only a neighbouring direction keeps the
                     // turbo.
-                    int nextNormalDirection = inputDirection < 8 ? inputDirection + 1 : 1;
+                    int nextDirection = inputDirection < 8 ? inputDirection + 1 : 1;
                     int previousDirection = inputDirection > 1 ? inputDirection - 1 : 8;
 
                     // Si gira en el aire, la velocidad de salto se queda con la de la derecha -> deshabilitamos el salto turbo
-                    if (_currentDirection != previousDirection && _currentDirection != nextNormalDirection)
+                    if (_currentDirection != previousDirection && _currentDirection != nextDirection)
                     {
                         _jumpTurboEnabled = false;
                     }
@@ -610,7 +610,7 @@ public class PlayerMovement : MonoBehaviour
     /// </summary>
     private int DetectObstacle(out Vector3 normal, out float distance)
     {
-        Vector2 checkPosition = (Vector2)_destinationPosition;
+        Vector2 checkPosition = _destinationPosition;
         normal.x = normal.y = normal.z = 0.0f;
         distance = _marginToEdges;
 

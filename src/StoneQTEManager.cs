@@ -79,7 +79,7 @@ public class StoneQTEManager : MonoBehaviour {
 			
 			for(int j = 0; j < obstacleHeights[i]; j++){
 				
-				GameObject _obj = Instantiate(_obstaclePrefab, _obstacleParents[i]) as GameObject;
+				GameObject _obj = Instantiate(_obstaclePrefab, _obstacleParents[i]);
 				SpriteRenderer _sr = _obj.GetComponentInChildren<SpriteRenderer>();
 				
 				// Each higher block draws over the one below it.

@@ -39,7 +39,7 @@ public class ThrowStoneSuccesRange : MonoBehaviour {
 
 	public bool throwWasTooShort(){
 		// Below the zone means too short; otherwise, when not inside, it is too far.
-		if(fillCurrentTop.transform.position.y < transform.position.y){
+		if(fillCurrentTop.position.y < transform.position.y){
 			return true;
 		}
 		return false;

@@ -120,8 +120,7 @@ public class TileEditorManager : MonoBehaviour {
         // switched off instead of being given an empty path. It is never switched back on here, so
         // reusing a disabled tile needs enabled set back to true.
         if (prefabCollider.points.Length != 0) {
-            var colliderPath = prefabCollider.GetPath(0);
-            collider.SetPath(0, colliderPath);
+            collider.SetPath(0, prefabCollider.GetPath(0));
         } else {
             collider.enabled = false;
         }

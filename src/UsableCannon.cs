@@ -46,7 +46,7 @@ public class UsableCannon : InteractuableObject
         ActivationRange.SetActive(false);
         highlightHalo.SetActive(false);
         pressablePart.SetActive(false);
-        LevelManager.Instance.moveCameraToAndBackAgain((Vector2)Camera.main.transform.position, (Vector2)objectToActivate.transform.position, playFireAnim, 3);
+        LevelManager.Instance.moveCameraToAndBackAgain(Camera.main.transform.position, objectToActivate.transform.position, playFireAnim, 3);
     }
 
     public void playFireAnim()
