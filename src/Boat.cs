@@ -140,7 +140,6 @@ public class Boat : InteractuableObject
         targetScale.x = objectTransform.localScale.x * scaleMultiplier;
         targetScale.y = objectTransform.localScale.y * scaleMultiplier;
 
-        float aspectRatio = Geometry.TileVerticalDiagonal / Geometry.TileHorizontalDiagonal;
         // The index must equal the InputManager.DireccionesPad value, because Update indexes this
         // array with casts of that enum; index 0 is the zero vector used to stop. Entries run
         // clockwise from up, with every vertical part scaled by aspectRatio to match the isometric
@@ -184,7 +183,7 @@ public class Boat : InteractuableObject
 
             if (_currentDirection == (int)InputManager.DireccionesPad.REPOSO)
             {
-                newStepDirection = (Vector3)_directions[0];
+                newStepDirection = _directions[0];
             }
             else
             {
@@ -230,7 +229,7 @@ public class Boat : InteractuableObject
                 }
                 else
                 {
-                    _stepDirection = _directions[(int)_currentDirection + 1];
+                    _stepDirection = _directions[_currentDirection + 1];
                 }
                 if (DetectObstacle())
                 {
@@ -240,7 +239,7 @@ public class Boat : InteractuableObject
                     }
                     else
                     {
-                        _stepDirection = _directions[(int)_currentDirection - 1];
+                        _stepDirection = _directions[_currentDirection - 1];
                     }
                     if (DetectObstacle())
                     {
@@ -427,7 +426,7 @@ public class Boat : InteractuableObject
         {
             if (collidersPosition.name != "BackRight" && collidersPosition.name != "BackLeft")
             {
-                _collidersAdvanceFloor = Physics2D.OverlapCircleAll((Vector2)(collidersPosition.position + _advanceVector), 0.5f, obstacleMask);
+                _collidersAdvanceFloor = Physics2D.OverlapCircleAll(collidersPosition.position + _advanceVector, 0.5f, obstacleMask);
                 if (_collidersAdvanceFloor.Length > 0)
                 {
                     return true;
@@ -445,13 +444,13 @@ public class Boat : InteractuableObject
     bool CalculateRejectDirection()
     {
         _rejectDirection = Vector3.zero;
-        bool returnBoolean = false;
+        bool foundLand = false;
         foreach (Transform collidersPosition in collidersPositions)
         {
-            _collidersAdvanceFloor =Physics2D.OverlapCircleAll((Vector2)collidersPosition.position, 1.75f, obstacleMask);
+            _collidersAdvanceFloor =Physics2D.OverlapCircleAll(collidersPosition.position, 1.75f, obstacleMask);
             if (_collidersAdvanceFloor.Length > 0)
             {
-                returnBoolean = true;
+                foundLand = true;
                 foreach (Collider2D collider in _collidersAdvanceFloor)
                 {
                     _rejectDirection += (transform.position - collider.transform.position).normalized;
@@ -462,7 +461,7 @@ public class Boat : InteractuableObject
         // was found, and also when opposite pushes cancel, even though true is then returned.
         _rejectDirection.z = 0;
         _rejectDirection.Normalize();
-        return returnBoolean;
+        return foundLand;
     }
 
     /// <summary>
@@ -634,10 +633,10 @@ public class Boat : InteractuableObject
     /// <summary>
     /// Snaps the animator, the target and the displayed direction together, so no turn is animated.
     /// </summary>
-    public void MakeBoatFaceDirection(InputManager.DireccionesPad currentDirection)
+    public void MakeBoatFaceDirection(InputManager.DireccionesPad direction)
     {
-        _animator.SetFloat("Direccion", (float)(int)currentDirection);
-        _currentDirection = (int)currentDirection;
+        _animator.SetFloat("Direccion", (int)direction);
+        _currentDirection = (int)direction;
             
         _animDirection = _currentDirection;
     }
