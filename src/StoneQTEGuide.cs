@@ -7,8 +7,8 @@ using UnityEngine;
 /// and keeps the path of the last miss.
 /// </summary>
 public class StoneQTEGuide : MonoBehaviour {
-	private Vector3 _minAngle = Vector3.right;
-	private Vector3 _maxAngle = new Vector3(0.7071F, 0.7071F, 0F);
+	private Vector3 _minAngleVector = Vector3.right;
+	private Vector3 _maxAngleVector = new Vector3(0.7071F, 0.7071F, 0F);
 	private LineRenderer _lineRenderer;
 	private StoneQTEInput _input;
 	public Transform _armPivot;

@@ -58,9 +58,7 @@ public class StoneQTEInput : MonoBehaviour
 
             // Direction runs from release to grab, opposite to the drag, like a slingshot. When
             // both points match, Normalize returns zero, so there is no throw.
-            Vector3 aux = Vector3.Normalize(_grabPoint - _releasePoint) * distance;
-
-            return aux;
+            return Vector3.Normalize(_grabPoint - _releasePoint) * distance;
         }
     }
 	
@@ -238,8 +236,8 @@ public class StoneQTEInput : MonoBehaviour
 
     private void Release(){
 		
-		// Throws below 0.25 of normalized power are discarded and input restarts. This is a new
-		// coroutine started while the current one exits, because its state is no longer THROWN.
+		// Throws below 0.25 of normalized power are discarded and input restarts: Initialize starts
+		// a new coroutine while this one, whose state never becomes THROWN, keeps looping.
 		if(LimitedThrowSpeed.magnitude >= 0.25f){
             
 	
