@@ -202,7 +202,7 @@ public static partial class Scenes
         chest.gemaRestar = Build.Blank("GemMinus");
         chest.gemaMenorQue = Build.Blank("GemLessThan");
         GameObject fx = Build.Obj("FXPreparaExplosion", chest.transform, 0, 0.6f);
-        chest.FXPreparaExplosionFXPreparaParticles = fx.AddComponent<ParticleSystem>();
+        chest.FXPreparaExplosionParticles = fx.AddComponent<ParticleSystem>();
         fx.AddComponent<Renderer>().sortingOrder = 10;
 
         GameObject crystal = Prefab<Crystal>("InGameObjects/Crystal");

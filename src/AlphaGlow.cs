@@ -11,7 +11,7 @@ public class AlphaGlow : MonoBehaviour
     public float Frequency = 1;
 
     private Color color;
-    private float alphaClamp;
+    private float alphaRange;
     private float progress;
     private float twoPi = 2 * Mathf.PI;
     private SpriteRenderer sr;
@@ -24,7 +24,7 @@ public class AlphaGlow : MonoBehaviour
         // Clamp so that 0 <= MinAlpha <= MaxAlpha <= 1 before the range is taken.
         MinAlpha = Mathf.Min(Mathf.Max(MinAlpha, 0), 1);
         MaxAlpha = Mathf.Min(Mathf.Max(MaxAlpha, MinAlpha), 1);
-        alphaClamp = MaxAlpha - MinAlpha;
+        alphaRange = MaxAlpha - MinAlpha;
     }
 
     // Update is called once per frame
@@ -39,7 +39,7 @@ public class AlphaGlow : MonoBehaviour
         }
 
         // The sine is moved into 0..1, so the alpha stays between MinAlpha and MaxAlpha.
-        color.a = alphaClamp * (Mathf.Sin(progress) + 1) / 2 + MinAlpha;
+        color.a = alphaRange * (Mathf.Sin(progress) + 1) / 2 + MinAlpha;
         sr.color = color;
     }
 }

@@ -9,7 +9,7 @@ public class Chest : InteractuableObject {
 	[Header("Chest")]
 	public SpriteRenderer gemSpriteRenderer;
 	public SpriteRenderer tapaSpriteRenderer;
-	public ParticleSystem FXPreparaExplosionFXPreparaParticles;
+	public ParticleSystem FXPreparaExplosionParticles;
 	bool openingAnimPlaying;
 
 	public Sprite gemaSuma;
@@ -78,8 +78,8 @@ public class Chest : InteractuableObject {
 		gemSpriteRenderer.sortingLayerName = "BeforeGUI";
 		// The gem goes one order under the particles, then the particles drop two, leaving the gem
 		// one order above them.
-		gemSpriteRenderer.sortingOrder = FXPreparaExplosionFXPreparaParticles.GetComponent<Renderer>().sortingOrder - 1;
-		FXPreparaExplosionFXPreparaParticles.GetComponent<Renderer>().sortingOrder -= 2;
+		gemSpriteRenderer.sortingOrder = FXPreparaExplosionParticles.GetComponent<Renderer>().sortingOrder - 1;
+		FXPreparaExplosionParticles.GetComponent<Renderer>().sortingOrder -= 2;
 	}
 
 	public void sendLidToBack() {

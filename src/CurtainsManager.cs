@@ -25,7 +25,7 @@ public class CurtainsManager : MonoBehaviour
     public Transform imageToRotate;
 
     bool curtainsAreClosed = false;
-    bool openingCurtains = false;
+    bool closingCurtains = false;
     float waitForNextRotate = 0.01f;
     public float rotateSpeed = 80f;
 
@@ -51,12 +51,12 @@ public class CurtainsManager : MonoBehaviour
 	// Use this for initialization
 	void Start ()
     {
-        openingCurtains = false;
+        closingCurtains = false;
     }
 
     public void ActivateCurtainsAndDo(ActionWhenClosedDelegate action)
     {
-        if (openingCurtains)
+        if (closingCurtains)
         {
             // Stops the close still running, so only the last action runs.
             StopCoroutine(closeRoutine);
@@ -67,7 +67,7 @@ public class CurtainsManager : MonoBehaviour
 
     public void ActivateCurtainsWithSceneAndDo(ActionWhenClosedDelegate action)
     {
-        if (openingCurtains)
+        if (closingCurtains)
         {
             StopCoroutine(closeRoutine);
         }
@@ -79,19 +79,19 @@ public class CurtainsManager : MonoBehaviour
     public void OpenCurtains()
     {
         GetComponent<Animator>().Play("FadeOutLoadingCanvas", -1, 0f);
-        openingCurtains = false;
+        closingCurtains = false;
     }
 
     public void OpenCurtainsWithScene()
     {
         GetComponent<Animator>().Play("FadeOutLoadingCanvasWithScene", -1, 0f);
-        openingCurtains = false;
+        closingCurtains = false;
     }
 
     IEnumerator CloseCourtainsWithScene(ActionWhenClosedDelegate action)
     {
         curtainsAreClosed = false;
-        openingCurtains = true;
+        closingCurtains = true;
         loadingCanvas.SetActive(true);
 
         villianAnimator.Play("VillainIddle", -1, 0f);
@@ -115,7 +115,7 @@ public class CurtainsManager : MonoBehaviour
     IEnumerator CloseCourtains(ActionWhenClosedDelegate action)
     {
         curtainsAreClosed = false;
-        openingCurtains = true;
+        closingCurtains = true;
         loadingCanvas.SetActive(true);
 
         StartCoroutine(Rotar());

@@ -294,11 +294,11 @@ public class DataManager
 
             // Age is the current year minus the birth year, one less before September: born 2017,
             // set in May 2024, gives 6.
-            int tempYearOfBirth = System.DateTime.Now.Year - _yearOfBirth;
+            int tempAge = System.DateTime.Now.Year - _yearOfBirth;
 
-            if (System.DateTime.Now.Month< 9) tempYearOfBirth--;
+            if (System.DateTime.Now.Month< 9) tempAge--;
 
-            Age = tempYearOfBirth;
+            Age = tempAge;
         }
     }
     public static int Age

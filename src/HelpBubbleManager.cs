@@ -60,22 +60,22 @@ public class HelpBubbleManager : MonoBehaviour
         // Set at the start of the fade, so a second call during the fade does not stop it.
         bubbleIsShow = true;
         Color newBannerColor = backgroundSpriteRenderer.color;
-        Color newTextColor = imageSpriteRenderer.color;
+        Color newImageColor = imageSpriteRenderer.color;
 
         // Alpha rises by fadeInSpeed per second: at 0.5 a full fade from 0 takes two seconds.
         while (backgroundSpriteRenderer.color.a < 1)
         {
             newBannerColor = backgroundSpriteRenderer.color;
-            newTextColor = imageSpriteRenderer.color;
+            newImageColor = imageSpriteRenderer.color;
             newBannerColor.a += Time.deltaTime * fadeInSpeed;
-            newTextColor.a += Time.deltaTime * fadeInSpeed;
+            newImageColor.a += Time.deltaTime * fadeInSpeed;
             backgroundSpriteRenderer.color = newBannerColor;
             backgroundSpriteRenderer2.color = newBannerColor;
             backgroundSpriteRenderer3.color = newBannerColor;
-            imageSpriteRenderer.color = newTextColor;
+            imageSpriteRenderer.color = newImageColor;
 
             // The shadow sprite copies the image alpha but is always black.
-            Color _negroSombra = newTextColor;
+            Color _negroSombra = newImageColor;
             _negroSombra.r = 0f;
             _negroSombra.g = 0f;
             _negroSombra.b = 0f;
@@ -88,13 +88,13 @@ public class HelpBubbleManager : MonoBehaviour
 
         // The last step can overshoot 1, so the final alpha is set exactly.
         newBannerColor.a = 1;
-        newTextColor.a = 1;
+        newImageColor.a = 1;
         backgroundSpriteRenderer.color = newBannerColor;
         backgroundSpriteRenderer2.color = newBannerColor;
         backgroundSpriteRenderer3.color = newBannerColor;
-        imageSpriteRenderer.color = newTextColor;
+        imageSpriteRenderer.color = newImageColor;
 
-        Color _negroSombra2 = newTextColor;
+        Color _negroSombra2 = newImageColor;
         _negroSombra2.r = 0f;
         _negroSombra2.g = 0f;
         _negroSombra2.b = 0f;
@@ -106,7 +106,7 @@ public class HelpBubbleManager : MonoBehaviour
     {
         bubbleIsShow = false;
         Color newBannerColor = backgroundSpriteRenderer.color;
-        Color newTextColor = imageSpriteRenderer.color;
+        Color newImageColor = imageSpriteRenderer.color;
 
         
 
@@ -115,15 +115,15 @@ public class HelpBubbleManager : MonoBehaviour
         while (backgroundSpriteRenderer.color.a > 0.02f)
         {
             newBannerColor = backgroundSpriteRenderer.color;
-            newTextColor = imageSpriteRenderer.color;
+            newImageColor = imageSpriteRenderer.color;
             newBannerColor.a -= Time.deltaTime * fadeOutSpeed;
-            newTextColor.a -= Time.deltaTime * fadeOutSpeed;
+            newImageColor.a -= Time.deltaTime * fadeOutSpeed;
             backgroundSpriteRenderer.color = newBannerColor;
             backgroundSpriteRenderer2.color = newBannerColor;
             backgroundSpriteRenderer3.color = newBannerColor;
-            imageSpriteRenderer.color = newTextColor;
+            imageSpriteRenderer.color = newImageColor;
 
-            Color _negroSombra = newTextColor;
+            Color _negroSombra = newImageColor;
             _negroSombra.r = 0f;
             _negroSombra.g = 0f;
             _negroSombra.b = 0f;
@@ -133,13 +133,13 @@ public class HelpBubbleManager : MonoBehaviour
             yield return null;
         }
         newBannerColor.a = 0;
-        newTextColor.a = 0;
+        newImageColor.a = 0;
         backgroundSpriteRenderer.color = newBannerColor;
         backgroundSpriteRenderer2.color = newBannerColor;
         backgroundSpriteRenderer3.color = newBannerColor;
-        imageSpriteRenderer.color = newTextColor;
+        imageSpriteRenderer.color = newImageColor;
 
-        Color _negroSombra2 = newTextColor;
+        Color _negroSombra2 = newImageColor;
         _negroSombra2.r = 0f;
         _negroSombra2.g = 0f;
         _negroSombra2.b = 0f;

@@ -73,14 +73,12 @@ public class LevelContainer : MonoBehaviour
             checkForUnlockLevelsOneTime = false;
             if (GameManager.Instance.IsGemUnlocked(level.gemForThisLevel))
             {
-                // The loop variable shadows the field named level, so level.level here is the
-                // neighbour's LevelSO.
-                foreach (LevelContainer level in islandsToUnlock)
+                foreach (LevelContainer island in islandsToUnlock)
                 {
-                    GameManager.Instance.UnlockLevel(level.level);
+                    GameManager.Instance.UnlockLevel(island.level);
                     // Refreshed at once because a neighbour already enabled will not run OnEnable
                     // again.
-                    level.updateLevelUI();
+                    island.updateLevelUI();
                 }
             }
         }
@@ -255,9 +253,9 @@ public class LevelContainer : MonoBehaviour
     private void OnDrawGizmos()
     {
         Gizmos.color = Color.yellow;
-        foreach(LevelContainer level in islandsToUnlock)
+        foreach(LevelContainer island in islandsToUnlock)
         {
-            Gizmos.DrawLine(transform.position, level.transform.position);
+            Gizmos.DrawLine(transform.position, island.transform.position);
         }
     }
 }

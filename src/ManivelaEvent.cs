@@ -30,7 +30,7 @@ public class ManivelaEvent : MonoBehaviour {
 
 	[Header("Manivela - finger detection")]
 	public float turningWaitTime = 1;
-	float currenTurningtWaitTime;
+	float currentTurningWaitTime;
 	public LayerMask mascaraQuickTimeEvent, mascaraBotones;
 
 	public GameObject TextWin;
@@ -200,14 +200,14 @@ public class ManivelaEvent : MonoBehaviour {
 			// step's leftover wait time becomes the momentum, so quick steps keep the push
 			// stronger.
 			if (_previousDireccionPad == _direccionPad - 1) {
-				if (currenTurningtWaitTime > 0) {
-					timeToSpare = currenTurningtWaitTime;
+				if (currentTurningWaitTime > 0) {
+					timeToSpare = currentTurningWaitTime;
 				}
-				currenTurningtWaitTime = turningWaitTime;
+				currentTurningWaitTime = turningWaitTime;
 			}
 			timeToSpare -= Time.deltaTime;
 
-			currenTurningtWaitTime -= Time.deltaTime;
+			currentTurningWaitTime -= Time.deltaTime;
 		} else {
 			// After release, the leftover momentum runs out while still turning the handle and
 			// pushing the barrier.

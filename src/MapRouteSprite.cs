@@ -19,7 +19,7 @@ public class MapRouteSprite : MonoBehaviour {
 
     List<Transform> vertices = new List<Transform>();
 
-    List<UnityEngine.UI.Image> dashes = new List<UnityEngine.UI.Image>();
+    List<Image> dashes = new List<Image>();
     bool isInitialized = false;
 
     /// <summary>
@@ -43,7 +43,7 @@ public class MapRouteSprite : MonoBehaviour {
 
         if (vertices.Count > 1)
         {
-            float temp = 0;
+            float startOffset = 0;
             for (int i = 1; i < vertices.Count; i++)
             {
                 Vector3 start = vertices[i - 1].position;
@@ -54,17 +54,17 @@ public class MapRouteSprite : MonoBehaviour {
                 Vector3 dir = end - start;
                 float angle = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg;
 
-                float placedDashes;
+                float dashDistance;
                 // Dashes are breakLength apart along the whole path, not per segment: with
                 // breakLength 0.4 and a 1.0 segment, dashes sit at 0, 0.4 and 0.8, and the next
                 // segment starts at 0.2.
-                for (placedDashes = temp; placedDashes < length; placedDashes += breakLength)
+                for (dashDistance = startOffset; dashDistance < length; dashDistance += breakLength)
                 {
-                    GameObject prefabDash = Instantiate(dashPrefab, Vector3.MoveTowards(start, end, placedDashes), Quaternion.Euler(0, 0, angle), transform);
-                    prefabDash.transform.position = Vector3.MoveTowards(start, end, placedDashes);
-                    dashes.Add(prefabDash.GetComponent<UnityEngine.UI.Image>());
+                    GameObject dash = Instantiate(dashPrefab, Vector3.MoveTowards(start, end, dashDistance), Quaternion.Euler(0, 0, angle), transform);
+                    dash.transform.position = Vector3.MoveTowards(start, end, dashDistance);
+                    dashes.Add(dash.GetComponent<Image>());
                 }
-                temp = placedDashes - length;
+                startOffset = dashDistance - length;
             }
         }
         isInitialized = true;

@@ -882,15 +882,15 @@ public class MathManager : MonoBehaviour
 
         int prefillsToAssign = numPrefills;
 
-        int randomCero = 0;
+        int randomHole = 0;
         // Picks numPrefills distinct holes out of 3. It must be 3 or fewer, or the loop never
         // ends.
         while (prefillsToAssign > 0)
         {
-            randomCero = Random.Range(0, 3);
-            if (!holesArray[randomCero])
+            randomHole = Random.Range(0, 3);
+            if (!holesArray[randomHole])
             {
-                holesArray[randomCero] = true;
+                holesArray[randomHole] = true;
                 prefillsToAssign--;
             }
         }

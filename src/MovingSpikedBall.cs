@@ -22,7 +22,7 @@ public class MovingSpikedBall : InGameObject
     private Vector2 _currentStartPatrol;
 
     private Vector2 _nextPosition = Vector2.zero;
-    private Vector3 platformDirection;
+    private Vector3 moveDirection;
     private Vector3 vectorZero = Vector3.zero;
     public bool patrolActive = true;
 
@@ -71,13 +71,13 @@ public class MovingSpikedBall : InGameObject
             if (currentWaitTime <= 0)
             {
                 //Calculamos la direccion a recorrer y nos movemos hacia ella
-                platformDirection.x = _targetEndPatrol.x - transform.position.x;
-                platformDirection.y = _targetEndPatrol.y - transform.position.y;
-                platformDirection.Normalize();
+                moveDirection.x = _targetEndPatrol.x - transform.position.x;
+                moveDirection.y = _targetEndPatrol.y - transform.position.y;
+                moveDirection.Normalize();
 
                 // This is a fixed step per frame, so with a high movingSpeed or a long frame it
                 // can step past the 0.2 arrival radius and keep correcting around the point.
-                transform.position += movingSpeed * Time.deltaTime * platformDirection;
+                transform.position += movingSpeed * Time.deltaTime * moveDirection;
 
                 //Si hemos llegado al siguiente objetivo calculamos el siguiente punto de patrulla
                 if (Vector3.Distance(transform.position, _targetEndPatrol) <= 0.2f)

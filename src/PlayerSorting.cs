@@ -70,9 +70,9 @@ public class PlayerSorting : MonoBehaviour
         // are kept.
         int delta = newSortingOrder - oldSortingOrder;
 
-		for (int idxContainer = 0; idxContainer < _renderers.Count; idxContainer++)
+		for (int idxRenderer = 0; idxRenderer < _renderers.Count; idxRenderer++)
         {
-            _renderers [idxContainer].sortingOrder += delta;
+            _renderers [idxRenderer].sortingOrder += delta;
         }
     }
 
