@@ -812,11 +812,7 @@ public class Boat : InteractuableObject
 
         //Base palpitante
         palpitando = true;
-        if (pulseRoutine != null)
-        {
-            StopCoroutine(pulseRoutine);
-        }
-        pulseRoutine = StartCoroutine(PalpitarCompleto());
+        StartPulse(PalpitarCompleto());
 
     }
 

@@ -41,7 +41,7 @@ public abstract class InteractuableObject : InGameObject
     internal Vector2 initialScale;
     internal Vector2 targetScale;
     internal bool palpitando;
-    internal Coroutine pulseRoutine;
+    Coroutine pulseRoutine;
 
     internal int numberOfActivationNeeded;
 
@@ -99,20 +99,27 @@ public abstract class InteractuableObject : InGameObject
         {
             highlightHalo.SetActive(true);
         }
-        // A pulse still shrinking back from an earlier highlight is stopped, so only one writes the scale.
-        if (pulseRoutine != null)
-        {
-            StopCoroutine(pulseRoutine);
-        }
         if (highlightOnlyY)
         {
-            pulseRoutine = StartCoroutine(PalpitarY());
+            StartPulse(PalpitarY());
         }
         else
         {
 
-            pulseRoutine = StartCoroutine(PalpitarCompleto());
+            StartPulse(PalpitarCompleto());
         }
+    }
+
+    /// <summary>
+    /// A pulse still shrinking back from an earlier highlight is stopped, so only one writes the scale.
+    /// </summary>
+    internal void StartPulse(IEnumerator pulse)
+    {
+        if (pulseRoutine != null)
+        {
+            StopCoroutine(pulseRoutine);
+        }
+        pulseRoutine = StartCoroutine(pulse);
     }
 
     public virtual void NormalStateWhenNotPressable()
